@@ -1,0 +1,10 @@
+namespace Toe.ContentPipeline
+{
+  /// <summary>
+  /// Selects the proactive or the reactive reader style.
+  /// </summary>
+  public enum Mode
+  {
+    Reactive, Proactive
+  }
+}

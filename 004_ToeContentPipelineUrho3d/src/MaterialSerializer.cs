@@ -1,0 +1,76 @@
+using System.IO;
+using System.Xml.Linq;
+using System;
+using Toe.ContentPipeline.Urho3d.Serializers;
+
+namespace Toe.ContentPipeline.Urho3d
+{
+	/// <summary>
+	/// Writes the material as XML text through BinaryWriter.Write(string), so it gets a length
+	/// prefix.
+	/// </summary>
+	public class MaterialSerializer : IPakResourceSerializer
+	{
+		private readonly IMaterial material;
+
+		public MaterialSerializer(IMaterial material)
+		{
+			this.material = material;
+		}
+		
+		public void Write(BinaryWriter writer)
+		{
+			XElement element = new XElement("material");
+			var def = new
+			{
+				name = "Techniques/Diff.xml",
+				quality = "0",
+				loddistance = "0"
+			};
+			element.Add(new XElement("technique",
+				new XAttribute("name", def.name),
+				new XAttribute("quality", def.quality),
+				new XAttribute("loddistance", def.loddistance)));
+			// The diffuse texture element is added only when the material names a texture.
+			if (!string.IsNullOrEmpty(material.Texture))
+			{
+				element.Add(new XElement("texture",
+					new XAttribute("unit", "diffuse"),
+					new XAttribute(
+						"name",
+						"Textures/" + material.Texture)));
+			}
+			element.Add(new XElement("parameter",
+				new XAttribute("name", "MatDiffColor"),
+				new XAttribute("value", material.Diffuse.ToXAttribute())));
+			element.Add(new XElement("parameter",
+				new XAttribute("name", "MatSpecColor"),
+				new XAttribute("value", material.Specular.ToXAttribute())));
+			element.Add(new XElement("parameter",
+				new XAttribute("name", "MatEmissiveColor"),
+				new XAttribute("value", material.Emissive.ToXAttribute())));
+			// Shininess of about zero selects the NoSpec pixel shader; any other value writes
+			// MatSpecColor a second time.
+			if (System.Math.Abs(material.Shininess) < float.Epsilon)
+			{
+				element.Add(new XElement("shadertime",
+					new XAttribute("name", "PSMaterial"),
+					new XAttribute("vs", "Diff"),
+					new XAttribute("ps", "NoSpec")));
+			}
+			else
+			{
+				element.Add(new XElement("parameter",
+					new XAttribute("name", "MatSpecColor"),
+					new XAttribute("value", material.Specular.ToXAttribute())));
+			}
+			writer.Write(element.ToString());
+		}
+
+		/// <summary>
+		/// Path.ChangeExtension replaces any existing extension with .xml, or adds one if there is
+		/// none.
+		/// </summary>
+		public string Name => $"Materials/{Path.ChangeExtension(material.Name, ".xml")}";
+	}
+}

@@ -1,0 +1,127 @@
+namespace UrhoSharpEditor.Model
+{
+    using System;
+    using System.Reflection;
+    using System.Threading;
+    using System.Threading.Tasks;
+    
+
+    /// <summary>
+    /// Loads a new Agent into a fresh AppDomain, so engine and script code run apart from the
+    /// editor domain. All scene and movement calls go through that agent.
+    /// </summary>
+    public class ApplicationIsolationBox: IDisposable, IEditorScene
+    {
+        private readonly ProjectDocument _project;
+        private Agent _agent;
+        private AppDomain _domain;
+
+        private readonly SemaphoreSlim semaphoreSlim = new SemaphoreSlim(1);
+        private object _gate = new object();
+
+        public ApplicationIsolationBox(ProjectDocument project)
+        {
+            _project = project;
+        }
+
+        public void Dispose()
+        {
+        }
+
+
+        /// <summary>
+        /// The movement getters need a launched agent. The setters silently ignore values set
+        /// before launch.
+        /// </summary>
+        public bool MoveForward
+        {
+            get { return _agent.MoveForward; }
+            set
+            {
+                if (_agent != null)
+                {
+                    _agent.MoveForward = value;
+                }
+            }
+        }
+        public bool MoveBackwards
+        {
+            get { return _agent.MoveBackwards; }
+            set
+            {
+                if (_agent != null)
+                {
+                    _agent.MoveBackwards = value;
+                }
+            }
+        }
+        public bool MoveLeft
+        {
+            get { return _agent.MoveLeft; }
+            set
+            {
+                if (_agent != null)
+                {
+                    _agent.MoveLeft = value;
+                }
+            }
+        }
+        public bool MoveRight
+        {
+            get { return _agent.MoveRight; }
+            set
+            {
+                if (_agent != null)
+                {
+                    _agent.MoveRight = value;
+                }
+            }
+        }
+
+
+        /// <summary>
+        /// ResetScene, LoadScene and GetSceneName need LaunchBox to have run first; they do not
+        /// check for a missing agent.
+        /// </summary>
+        public void ResetScene()
+        {
+            _agent.ResetScene();
+        }
+        public void LoadScene(string sceneName)
+        {
+            _agent.LoadScene(sceneName);
+        }
+        public string GetSceneName() => _agent.GetSceneName();
+        /// <summary>
+        /// Exit is the only scene call that tolerates a missing agent.
+        /// </summary>
+        public void Exit()
+        {
+            _agent?.Exit();
+        }
+
+        public void LaunchBox(string binaryFileName, IntPtr windowsFormsHost)
+        {
+            semaphoreSlim.WaitAsync();
+
+            Task.Delay(100);
+
+            // Each launch creates another domain and replaces the reference to the previous one.
+            _domain = AppDomain.CreateDomain("temp");
+            // The editor's own assembly is loaded into the new domain by name, so the Agent type
+            // there matches the one cast to here.
+            var assembly = _domain.Load(GetType().Assembly.GetName());
+            _agent = (Agent)assembly.CreateInstance(typeof(Agent).FullName);
+
+
+            _agent.ExternalWindow = windowsFormsHost;
+            _agent.AssetFolder = _project.DataFolder;
+
+            // This call runs on the calling thread, which is the UI dispatcher when called from
+            // SceneViewModel.
+            _agent.LaunchApplication();
+
+            semaphoreSlim.Release();
+        }
+    }
+}

@@ -1,0 +1,31 @@
+using System.Windows;
+using System.Windows.Controls;
+using UrhoSharpEditor.ViewModel;
+
+namespace UrhoSharpEditor.View
+{
+    /// <summary>
+    /// Interaction logic for AssetsView.xaml
+    /// </summary>
+    public partial class AssetsView : UserControl
+    {
+        public AssetsView()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// Forwards the tree selection to the view model, since a TreeView's SelectedItem cannot be
+        /// bound.
+        /// </summary>
+        private void OnSelectedItemChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
+        {
+            var o = DataContext as AssetsViewModel;
+            if (o != null)
+            {
+                // Items that are not asset view models set the selection to null.
+                o.SelectedItem = e.NewValue as AbstractAssetViewModel;
+            }
+        }
+    }
+}

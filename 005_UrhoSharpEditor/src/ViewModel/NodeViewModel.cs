@@ -1,0 +1,11 @@
+using GalaSoft.MvvmLight;
+
+namespace UrhoSharpEditor.ViewModel
+{
+	/// <summary>
+	/// Empty view model. It has no members yet.
+	/// </summary>
+	public class NodeViewModel : ViewModelBase
+	{
+	}
+}
