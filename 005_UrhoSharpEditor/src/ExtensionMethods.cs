@@ -57,5 +57,20 @@ namespace UrhoSharpEditor
                 chars.Add((byte) value);
             }
         }
+
+        public static void WriteAllText(this string text, string path)
+        {
+            File.WriteAllText(path, text);
+        }
+
+        public static void WriteAllText(this string text, string path, Encoding encoding)
+        {
+            File.WriteAllText(path, text, encoding);
+        }
+
+        public static void WriteAllBytes(this byte[] bytes, string path)
+        {
+            File.WriteAllBytes(path, bytes);
+        }
     }
 }

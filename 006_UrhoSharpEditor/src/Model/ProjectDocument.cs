@@ -72,6 +72,7 @@ namespace UrhoSharpEditor.Model
 			// Resolved to a full path first because GetRelPath builds Uris from it, and relative
 			// inputs would fail there.
 			ProjectFolder = Path.GetFullPath (folder);
+			Directory.CreateDirectory (folder);
 			Options = LoadOptions ();
 			if (Options == null) {
 				Options = new ProjectOptions (Path.GetFileName (ProjectFolder));
@@ -80,8 +81,6 @@ namespace UrhoSharpEditor.Model
 
 			// Data and CoreData are created on every open, so callers can rely on both folders
 			// existing.
-			Directory.CreateDirectory (folder);
-
 			DataFolder = Path.Combine (ProjectFolder, "Data");
 			Directory.CreateDirectory (DataFolder);
 

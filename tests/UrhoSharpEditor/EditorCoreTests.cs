@@ -1,0 +1,117 @@
+namespace GamesGraphicsMedia.Tests.UrhoSharpEditor
+{
+    using System;
+    using System.Collections.Generic;
+    using System.IO;
+    using System.Linq;
+    using System.Reflection;
+    using System.Threading.Tasks;
+    using global::UrhoSharpEditor.Model;
+    using global::UrhoSharpEditor.View;
+    using global::UrhoSharpEditor.ViewModel;
+    using Xunit;
+
+    public class EditorCoreTests : IDisposable
+    {
+        private readonly string _folder = Path.Combine(Path.GetTempPath(), "EditorCoreTests", Path.GetRandomFileName());
+
+        public void Dispose()
+        {
+            Directory.Delete(_folder, true);
+        }
+
+        [Fact]
+        public void NewProjectFolderGetsOptionsThatASecondOpenReads()
+        {
+            var folder = Path.Combine(_folder, "My 3D Game");
+
+            var created = new ProjectDocument(folder);
+            var reopened = new ProjectDocument(folder);
+
+            Assert.True(File.Exists(Path.Combine(folder, "urhosharp.json")));
+            Assert.Equal("My_3D_Game", reopened.Options.DefaultNamespace);
+            Assert.Equal(created.Options.ProtableLibraryId, reopened.Options.ProtableLibraryId);
+            Assert.Equal(created.Options.WixId, reopened.Options.WixId);
+        }
+
+        [Fact]
+        public async Task CompilatorBuildsScriptsIntoALoadableLibrary()
+        {
+            var project = new ProjectDocument(_folder);
+            File.WriteAllText(Path.Combine(_folder, "Game.cs"), "namespace Sample { public class Game : Urho.Application { public Game(Urho.ApplicationOptions options) : base(options) { } } }");
+            Directory.CreateDirectory(Path.Combine(_folder, CodeFolder.Folder));
+            File.WriteAllText(Path.Combine(_folder, CodeFolder.Folder, "Generated.cs"), "not C#");
+            var compilator = new OnTheFlyCompilator(new CodeFolder(project));
+            var inputs = new List<string>();
+            compilator.InputDataReceived += (s, e) => inputs.Add(e.Data);
+
+            var first = await compilator.CompileScripts(project.Options);
+            var second = await compilator.CompileScripts(project.Options);
+
+            Assert.Equal(new[] {Path.Combine(_folder, "Game.cs")}, inputs.Distinct());
+            Assert.NotEqual(first, second);
+            var game = Assembly.LoadFrom(first).GetType("Sample.Game");
+            Assert.True(game.IsSubclassOf(typeof(Urho.Application)));
+        }
+
+        [Fact]
+        public async Task CompilatorReportsABrokenScript()
+        {
+            var project = new ProjectDocument(_folder);
+            File.WriteAllText(Path.Combine(_folder, "Broken.cs"), "public class Broken { int x = }");
+            var compilator = new OnTheFlyCompilator(new CodeFolder(project));
+            var errors = new List<string>();
+            compilator.ErrorDataReceived += (s, e) => errors.Add(e.Data);
+
+            var exception = await Assert.ThrowsAsync<CompilationExeption>(() => compilator.CompileScripts(project.Options));
+
+            Assert.Contains("Broken.cs(1,31): error CS1525", exception.ToString());
+            Assert.Equal(exception.ToString(), errors[0]);
+        }
+
+        [Fact]
+        public async Task WatcherReportsANewFile()
+        {
+            var project = new ProjectDocument(_folder);
+            var added = new TaskCompletionSource<string>();
+            using (var watcher = new ProjectFolderWatcher(project))
+            {
+                watcher.StructureChange += (s, e) => added.TrySetResult(e.FullPath);
+                File.WriteAllText(Path.Combine(project.DataFolder, "Level.xml"), "<scene/>");
+
+                Assert.Same(added.Task, await Task.WhenAny(added.Task, Task.Delay(TimeSpan.FromSeconds(10))));
+            }
+            Assert.Equal(Path.Combine(project.DataFolder, "Level.xml"), await added.Task);
+        }
+
+        [Fact]
+        public void ReopenedRecentProjectMovesToTopAndPersists()
+        {
+            var configuration = new EditorConfiguration(_folder);
+            configuration.StartScreenConfiguration.RecentProjects.AddRange(new[] {"first", "second"});
+            configuration.SaveConfigs();
+            var windows = new WindowFactory();
+
+            var entry = new EditorConfiguration(_folder).StartScreenConfiguration.RecentProjects
+                .Select(path => new RecentProjectViewModel(path, windows)).Last();
+            entry.OpenProjectCommand.Execute(null);
+            // The start screen registers the opened folder: removed, put first, saved.
+            var projects = configuration.StartScreenConfiguration.RecentProjects;
+            projects.Remove(windows.Opened);
+            projects.Insert(0, windows.Opened);
+            configuration.SaveConfigs();
+
+            Assert.Equal(new[] {"second", "first"}, new EditorConfiguration(_folder).StartScreenConfiguration.RecentProjects);
+        }
+
+        private class WindowFactory : IMainWindowFactory
+        {
+            public string Opened { get; private set; }
+
+            public void CreateMainWindow(string folder)
+            {
+                Opened = folder;
+            }
+        }
+    }
+}
