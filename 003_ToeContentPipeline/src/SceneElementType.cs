@@ -1,10 +1,12 @@
 namespace Toe.ContentPipeline
 {
   /// <summary>
-  /// Kinds of scene element; only geometry is listed.
+  /// Kinds of scene element.
   /// </summary>
   public enum SceneElementType
   {
-    Geometry
+    Geometry,
+    Camera,
+    Light
   }
 }

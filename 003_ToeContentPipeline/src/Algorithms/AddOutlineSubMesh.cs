@@ -61,9 +61,9 @@ namespace Toe.ContentPipeline.Algorithms
             {
                 // Rounds to 0.001, so 1.00049 and 0.9996 both key as 1.000 and are treated as one
                 // position.
-                return new Vector3((float)Math.Round(position.X, 3),
-                    (float)Math.Round(position.Y, 3),
-                    (float)Math.Round(position.Z, 3));
+                return new Vector3((float)System.Math.Round(position.X, 3),
+                    (float)System.Math.Round(position.Y, 3),
+                    (float)System.Math.Round(position.Z, 3));
             }
 
             public Vector3 GetOriginalPos(int index)

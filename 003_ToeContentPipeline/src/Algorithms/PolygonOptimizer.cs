@@ -207,7 +207,7 @@ namespace Toe.ContentPipeline.Algorithms
                     // Normals are unit length, so a dot product within 0.001 of 1 means the planes
                     // face the same way. Opposite-facing triangles, with a dot product near -1,
                     // are never merged.
-                    if (Math.Abs(Vector3.Dot(polygon1.Normal, polygon2.Normal) - 1) < 0.001f
+                    if (System.Math.Abs(Vector3.Dot(polygon1.Normal, polygon2.Normal) - 1) < 0.001f
                         || polygon1.Normal == Vector3.Zero
                         || polygon2.Normal == Vector3.Zero)
                     {

@@ -1,0 +1,10 @@
+namespace Toe.ContentPipeline
+{
+  /// <summary>
+  /// What a colour source holds.
+  /// </summary>
+  public enum ColorSourceType
+  {
+    SolidColor, Image, Function
+  }
+}

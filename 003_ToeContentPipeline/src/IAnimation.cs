@@ -1,0 +1,9 @@
+namespace Toe.ContentPipeline
+{
+  /// <summary>
+  /// An animation scene item.
+  /// </summary>
+  public interface IAnimation : ISceneItem
+  {
+  }
+}

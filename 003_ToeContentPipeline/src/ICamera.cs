@@ -1,0 +1,9 @@
+namespace Toe.ContentPipeline
+{
+  /// <summary>
+  /// A camera scene item.
+  /// </summary>
+  public interface ICamera : ISceneItem
+  {
+  }
+}

@@ -1,0 +1,9 @@
+namespace Toe.ContentPipeline
+{
+  /// <summary>
+  /// A constraint linking rigid bodies of a physics model.
+  /// </summary>
+  public interface IRigidConstraint
+  {
+  }
+}

@@ -1,0 +1,10 @@
+namespace Toe.ContentPipeline
+{
+  /// <summary>
+  /// Primitive layout of a submesh's indices.
+  /// </summary>
+  public enum VertexSourceType
+  {
+    Triangles, TriangleStrip, TriangleFan, List, Lines, Quads, Unspecified, IndexedList, IndexedTriangleStrip
+  }
+}
