@@ -25,7 +25,7 @@ namespace Toe.ContentPipeline
 
         public void OnError(Exception exception)
         {
-            throw new NotImplementedException();
+            this._buffer.Clear();
         }
 
         public void OnCompleted()
