@@ -1,0 +1,11 @@
+using UrhoSharpEditor.Model;
+
+namespace UrhoSharpEditor.Templates.Mac
+{
+	public class Program : WinFormsProgram
+	{
+		public Program (ProjectOptions args) : base (args, "Mac")
+		{
+		}
+	}
+}
