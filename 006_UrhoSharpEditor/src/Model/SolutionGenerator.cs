@@ -80,10 +80,8 @@ namespace UrhoSharpEditor.Model
 
 			/* WIX */
 			var wixPath = Path.Combine(visualStudioFolder, "WIX");
-			// The file name ends in a space as written; Windows usually trims trailing spaces when
-			// creating files, while other platforms keep them.
-			GenerateFile (Path.Combine (wixPath, ProjectName + ".WinInstaller.wixproj "), new WixProjectFile (_project.Options));
-			GenerateFile (Path.Combine (wixPath, "Product.wxs "), new WixProduct (_project.Options, this));
+			GenerateFile (Path.Combine (wixPath, ProjectName + ".WinInstaller.wixproj"), new WixProjectFile (_project.Options));
+			GenerateFile (Path.Combine (wixPath, "Product.wxs"), new WixProduct (_project.Options, this));
 
 			/* UWP */
 			var uwpPath = Path.Combine (visualStudioFolder, "UWP");
@@ -133,7 +131,7 @@ namespace UrhoSharpEditor.Model
 			GenerateFile (Path.Combine (androidPath, ProjectName + ".Droid.csproj"), projectAndroid);
 			GenerateFileIfDoesntExist (Path.Combine (androidPath, "packages.config"), new WinFormsPackages (_project.Options, this));
 			GenerateFileIfDoesntExist (Path.Combine (androidPath, "GameActivity.cs"), new AndroidGameActivity (_project.Options));
-			GenerateFileIfDoesntExist (Path.Combine (Path.Combine (androidPath, "Properties"), "AndroidManifest.xml "), new AndroidManifest (_project.Options));
+			GenerateFileIfDoesntExist (Path.Combine (Path.Combine (androidPath, "Properties"), "AndroidManifest.xml"), new AndroidManifest (_project.Options));
 
 			var androidAssemblyInfo = new AssemblyInfo (_project.Options);
 			GenerateFileIfDoesntExist (Path.Combine (Path.Combine (androidPath, "Properties"), "AssemblyInfo.cs"), androidAssemblyInfo);

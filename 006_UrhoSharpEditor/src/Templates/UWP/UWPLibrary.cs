@@ -31,7 +31,9 @@ namespace UrhoSharpEditor.Templates.UWP {
             // The project XML is written in fixed order; RootNamespace and AssemblyName both get a
             // ".UWP" suffix so they never clash with the referenced shared project of the same
             // base name.
-            this.Write("<?xml version=\"1.0\" encoding=\"utf-8\"?>\r\n<Project ToolsVersion=\"14.0\" DefaultTargets=\"Build\" xmlns=\"http://schemas.microsoft.com/developer/msbuild/2003\">\r\n  <Import Project=\"$(MSBuildExtensionsPath)\\$(MSBuildToolsVersion)\\Microsoft.Common.props\" Condition=\"Exists('$(MSBuildExtensionsPath)\\$(MSBuildToolsVersion)\\Microsoft.Common.props')\" />\r\n  <PropertyGroup>\r\n    <Configuration Condition=\" '$(Configuration)' == '' \">Debug</Configuration>\r\n    <Platform Condition=\" '$(Platform)' == '' \">x86</Platform>\r\n    <ProjectGuid>{682CF5B8-4FC2-404D-B630-F34CD323EE4D}</ProjectGuid>\r\n    <OutputType>AppContainerExe</OutputType>\r\n    <AppDesignerFolder>Properties</AppDesignerFolder>\r\n    <RootNamespace>");
+            this.Write("<?xml version=\"1.0\" encoding=\"utf-8\"?>\r\n<Project ToolsVersion=\"14.0\" DefaultTargets=\"Build\" xmlns=\"http://schemas.microsoft.com/developer/msbuild/2003\">\r\n  <Import Project=\"$(MSBuildExtensionsPath)\\$(MSBuildToolsVersion)\\Microsoft.Common.props\" Condition=\"Exists('$(MSBuildExtensionsPath)\\$(MSBuildToolsVersion)\\Microsoft.Common.props')\" />\r\n  <PropertyGroup>\r\n    <Configuration Condition=\" '$(Configuration)' == '' \">Debug</Configuration>\r\n    <Platform Condition=\" '$(Platform)' == '' \">x86</Platform>\r\n    <ProjectGuid>");
+            this.Write(this.ToStringHelper.ToStringWithCulture(_args.UWPLibraryId.ToString("B").ToUpper()));
+            this.Write("</ProjectGuid>\r\n    <OutputType>AppContainerExe</OutputType>\r\n    <AppDesignerFolder>Properties</AppDesignerFolder>\r\n    <RootNamespace>");
             // DefaultNamespace and ProjectName are written verbatim with no XML escaping, so a
             // value containing characters such as "&" or "<" yields an invalid project file.
             this.Write(this.ToStringHelper.ToStringWithCulture(_args.DefaultNamespace));
@@ -70,7 +72,9 @@ namespace UrhoSharpEditor.Templates.UWP {
             // The shared game project is expected two levels up, named after ProjectName. The
             // MainPage code loads that assembly by the same name at runtime.
             this.Write(this.ToStringHelper.ToStringWithCulture("\\"+_args.ProjectName));
-            this.Write(".csproj\">\r\n      <Project>{792af649-1bb3-4242-8ba3-61f67e357b18}</Project>\r\n      <Name>");
+            this.Write(".csproj\">\r\n      <Project>");
+            this.Write(this.ToStringHelper.ToStringWithCulture(_args.ProtableLibraryId.ToString("B").ToUpper()));
+            this.Write("</Project>\r\n      <Name>");
             this.Write(this.ToStringHelper.ToStringWithCulture(_args.ProjectName));
             // This group falls back to version 14.0 when VisualStudioVersion is empty or lower,
             // because the XAML targets import below builds its path from that version.
