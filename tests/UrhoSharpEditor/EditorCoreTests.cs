@@ -9,6 +9,7 @@ namespace GamesGraphicsMedia.Tests.UrhoSharpEditor
     using global::UrhoSharpEditor.Model;
     using global::UrhoSharpEditor.View;
     using global::UrhoSharpEditor.ViewModel;
+    using Urho;
     using Xunit;
 
     public class EditorCoreTests : IDisposable
@@ -82,6 +83,44 @@ namespace GamesGraphicsMedia.Tests.UrhoSharpEditor
                 Assert.Same(added.Task, await Task.WhenAny(added.Task, Task.Delay(TimeSpan.FromSeconds(10))));
             }
             Assert.Equal(Path.Combine(project.DataFolder, "Level.xml"), await added.Task);
+        }
+
+        [Fact]
+        public async Task AgentRunsTheEditorApplicationOnItsScene()
+        {
+            var project = new ProjectDocument(_folder);
+            File.WriteAllText(Path.Combine(project.DataFolder, "Level.xml"), "<scene><node><attribute name=\"Name\" value=\"Box\" /></node></scene>");
+            var agent = new Agent {AssetFolder = project.DataFolder};
+            var running = Task.Run(() => agent.LaunchApplication());
+            try
+            {
+                var renderer = (await Until(() => (Application)typeof(Agent).GetField("_application", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(agent))).Renderer;
+                var camera = (await Until(() => renderer.GetViewport(0))).Camera.Node;
+
+                agent.LoadScene("Level.xml");
+                var loaded = renderer.GetViewport(0).Scene;
+                var name = agent.GetSceneName();
+                agent.MoveForward = true;
+                await Until(() => camera.Position.Z > -9f ? "moved" : null);
+                agent.ResetScene();
+
+                Assert.Equal("Level.xml", name);
+                Assert.NotNull(loaded.GetChild("Box"));
+                Assert.Null(agent.GetSceneName());
+                Assert.Null(renderer.GetViewport(0).Scene.GetChild("Box"));
+            }
+            finally
+            {
+                agent.Exit();
+            }
+            await running;
+        }
+
+        private static async Task<T> Until<T>(Func<T> value) where T : class
+        {
+            for (var attempt = 0; attempt < 500 && value() == null; attempt++)
+                await Task.Delay(10);
+            return value() ?? throw new TimeoutException();
         }
 
         [Fact]
