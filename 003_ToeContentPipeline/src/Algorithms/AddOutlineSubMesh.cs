@@ -145,10 +145,8 @@ namespace Toe.ContentPipeline.Algorithms
             {
                 foreach(var index in face.Indices)
                 {
-                    // Position indices point at welded slots; this holds only if the position
-                    // stream keeps the same order the PosMap was built from.
                     int newIndex = posMap.GetUniqueIndex(index);
-                    indices.Add(newIndex);
+                    indices.Add(index);
                     // With 10 existing normals, welded slot 3 maps to normal 13.
                     indices2.Add(newIndex + normalCount);
                     // Every other stream points at its first element for each outline vertex.

@@ -136,14 +136,14 @@ namespace Toe.ContentPipeline.Algorithms
       }
 
       /// <summary>
-      /// Each face is stored under its first edge only, with start 0, so a match is found only when
-      /// the neighbour's shared edge is its A-to-B edge.
+      /// Each face is stored under each of its three edges, with that edge's start.
       /// </summary>
       private Dictionary<Edge, List<FaceRef>> ExtractEdgeMap(List<Face> faces)
       {
          var edgeMap = new Dictionary<Edge, List<FaceRef>>();
          foreach (var face in faces)
-            edgeMap.GetOrAdd(new Edge(face.A, face.B), e => new List<FaceRef>()).Add(new FaceRef(face, 0));
+            for (var start = 0; start < 3; start++)
+               edgeMap.GetOrAdd(face.GetEdgeAt(start), e => new List<FaceRef>()).Add(new FaceRef(face, start));
          return edgeMap;
       }
 

@@ -35,7 +35,7 @@ namespace Toe.ContentPipeline.Algorithms
          geometry.Submeshes.Clear();
          foreach (var submeshes in groups)
          {
-            var submesh = new SeparateStreamsSubmesh(geometry, submeshes.Key);
+            var submesh = new SeparateStreamsSubmesh(geometry, submeshes.Key) { Material = submeshes.First().Material };
             foreach (var streamKey in geometry.GetStreams())
                submesh.SetIndexStream(streamKey, submeshes.SelectMany(a => a.GetIndexReader(streamKey)).ToArray());
             geometry.Submeshes.Add(submesh);

@@ -136,7 +136,8 @@ namespace Toe.ContentPipeline.Algorithms
  
             }
 
-            res.Submeshes[submeshIndex] = new SingleStreamSubmesh(res, VertexSourceType.Triangles, ListStrip.ToTriangles(facesList));
+            res.Submeshes[submeshIndex] = new SingleStreamSubmesh(res, VertexSourceType.Triangles, ListStrip.ToTriangles(facesList))
+                { Name = res.Submeshes[submeshIndex].Name, Material = res.Submeshes[submeshIndex].Material };
         }
 
 

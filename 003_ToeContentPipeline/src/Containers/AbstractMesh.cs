@@ -55,7 +55,7 @@ namespace Toe.ContentPipeline.Containers
             return stream;
         }
 
-        public bool DeleteStream(StreamKey key)
+        public virtual bool DeleteStream(StreamKey key)
         {
             if (!_streams.Remove(key))
             {

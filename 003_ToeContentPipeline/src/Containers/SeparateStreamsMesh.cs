@@ -29,6 +29,19 @@ namespace Toe.ContentPipeline.Containers
             return submesh;
         }
 
+        /// <summary>
+        /// Also drops the submeshes' index lists of the stream.
+        /// </summary>
+        public override bool DeleteStream(StreamKey key)
+        {
+            foreach (var submesh in Submeshes)
+            {
+                submesh.DeleteIndexStream(key);
+            }
+
+            return base.DeleteStream(key);
+        }
+
         public void CopyBaseFieldsFrom(IMesh mesh)
         {
             Name = mesh.Name;

@@ -49,6 +49,12 @@ namespace Toe.ContentPipeline.Containers
             return _indices.TryGetValue(key, out indices) ? indices : null;
         }
 
+        internal void DeleteIndexStream(StreamKey key)
+        {
+            _indices.Remove(key);
+            _keys.Remove(key);
+        }
+
         public override IList<int> GetIndexReader(StreamKey key) => GetIndexStream(key);
 
         public override IEnumerable<StreamKey> GetIndexKeys() => _keys.ToList();
