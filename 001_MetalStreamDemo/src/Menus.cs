@@ -1278,9 +1278,6 @@ environment" : @"Następne
             mToastWindow.SetStyleAuto();
             mToastWindow.Opacity = ((float) 0.7);
             mToastWindow.BlendMode = BlendMode.Replace;
-            // Passing false keeps the toast non-modal. Because setModal returns early when the
-            // state already matches, this call cannot end a modal dialog that is still open.
-            setModal(mToastWindow, false);
 
             Text toastText = new Text();
             mToastWindow.AddChild(toastText);
@@ -1295,9 +1292,6 @@ environment" : @"Następne
             // Assumes makeToast ran first. mToastWindow is null otherwise, and a second call also
             // finds it null.
             disposeAllChildElements(mToastWindow);
-            // Like the call in makeToast, this has no effect unless a modal is active. In that
-            // case it would re-enable the UI underneath.
-            setModal(mToastWindow, false);
             mToastWindow.Remove();
             mToastWindow.Dispose();
             mToastWindow = null;
