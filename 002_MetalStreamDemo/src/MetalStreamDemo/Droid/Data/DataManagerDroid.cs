@@ -26,7 +26,7 @@ namespace MetalStreamDemo.Droid.Data
         /// </summary>
         SQLiteDatabase mDb;
         DemoSQLiteOpenHelper mDbHelper;
-        public DataManagerDroid (Context context) : base ()
+        public DataManagerDroid (Android.Content.Context context) : base ()
         {
             mDbHelper = new DemoSQLiteOpenHelper (context);
         }
