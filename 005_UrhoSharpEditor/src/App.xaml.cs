@@ -2,7 +2,7 @@ using System.Windows;
 using UrhoSharpEditor.View;
 using UrhoSharpEditor.ViewModel;
 using Autofac;
-using NDesk.Options;
+using Mono.Options;
 using System.Linq;
 using System;
 using UrhoSharpEditor.ViewFactory;

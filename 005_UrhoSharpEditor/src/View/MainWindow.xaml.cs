@@ -163,7 +163,7 @@ namespace UrhoSharpEditor.View
             var filePath = Path.Combine(ViewModel.ProjectFolder, layoutFileName);
             if (File.Exists(filePath))
             {
-                var layout = Newtonsoft.Json.Linq.JToken.Parse(File.ReadAllText(filePath));
+                var layout = Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(filePath));
                 // Each $type name is checked before deserializing, because type name handling
                 // would otherwise construct any type named in the file.
                 foreach (var property in layout.Descendants().OfType<Newtonsoft.Json.Linq.JProperty>())
@@ -279,6 +279,28 @@ namespace UrhoSharpEditor.View
                 TypeNameHandling = Newtonsoft.Json.TypeNameHandling.Auto,
                 Formatting = Newtonsoft.Json.Formatting.Indented
             };
+        }
+
+        /// <summary>
+        /// Pressing a movement key starts that direction; other keys are ignored.
+        /// </summary>
+        private void HandleKeyDown(object sender, KeyEventArgs e)
+        {
+            switch (e.Key)
+            {
+                case Key.A:
+                    ViewModel.Scene.MoveLeft = true;
+                    break;
+                case Key.D:
+                    ViewModel.Scene.MoveRight = true;
+                    break;
+                case Key.W:
+                    ViewModel.Scene.MoveForward = true;
+                    break;
+                case Key.S:
+                    ViewModel.Scene.MoveBackwards = true;
+                    break;
+            }
         }
 
         /// <summary>
