@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Toe.ContentPipeline.Containers;
 
@@ -10,6 +11,21 @@ namespace Toe.ContentPipeline
         public static bool IsNullOrWhiteSpace(this string value)
         {
             return string.IsNullOrWhiteSpace(value);
+        }
+
+        /// <summary>
+        /// Reads the file into a scene with the format's preferred reader; a reactive reader is
+        /// fed through ReactiveToProactiveReaderAdapter.
+        /// </summary>
+        public static IScene Read(this IFileFormat format, string fileName)
+        {
+            using (var stream = File.OpenRead(fileName))
+            using (var reader = format.PreferableReadMode == Mode.Proactive
+                ? format.CreateProactiveReader()
+                : new ReactiveToProactiveReaderAdapter(format.CreateReactiveReader()))
+            {
+                return reader.Read(stream);
+            }
         }
 
         public static IEnumerable<(T Value, int Index)> SelectValueAndIndex<T>(this IEnumerable<T> items)

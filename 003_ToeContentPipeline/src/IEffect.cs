@@ -5,5 +5,12 @@ namespace Toe.ContentPipeline
   /// </summary>
   public interface IEffect : ISceneItem
   {
+    IColorSource Diffuse { get; set; }
+
+    IColorSource Specular { get; set; }
+
+    IColorSource Emissive { get; set; }
+
+    float Shininess { get; set; }
   }
 }

@@ -6,8 +6,7 @@ using Toe.ContentPipeline.Urho3d.Serializers;
 namespace Toe.ContentPipeline.Urho3d
 {
 	/// <summary>
-	/// Writes the material as XML text through BinaryWriter.Write(string), so it gets a length
-	/// prefix.
+	/// Writes the material as plain UTF-8 XML text.
 	/// </summary>
 	public class MaterialSerializer : IPakResourceSerializer
 	{
@@ -32,26 +31,26 @@ namespace Toe.ContentPipeline.Urho3d
 				new XAttribute("quality", def.quality),
 				new XAttribute("loddistance", def.loddistance)));
 			// The diffuse texture element is added only when the material names a texture.
-			if (!string.IsNullOrEmpty(material.Texture))
+			if (material.Effect.Diffuse.IsImage)
 			{
 				element.Add(new XElement("texture",
 					new XAttribute("unit", "diffuse"),
 					new XAttribute(
 						"name",
-						"Textures/" + material.Texture)));
+						"Textures/" + material.Effect.Diffuse.GetImagePath())));
 			}
 			element.Add(new XElement("parameter",
 				new XAttribute("name", "MatDiffColor"),
-				new XAttribute("value", material.Diffuse.ToXAttribute())));
+				new XAttribute("value", material.Effect.Diffuse.ToXAttribute())));
 			element.Add(new XElement("parameter",
 				new XAttribute("name", "MatSpecColor"),
-				new XAttribute("value", material.Specular.ToXAttribute())));
+				new XAttribute("value", material.Effect.Specular.ToXAttribute())));
 			element.Add(new XElement("parameter",
 				new XAttribute("name", "MatEmissiveColor"),
-				new XAttribute("value", material.Emissive.ToXAttribute())));
+				new XAttribute("value", material.Effect.Emissive.ToXAttribute())));
 			// Shininess of about zero selects the NoSpec pixel shader; any other value writes
 			// MatSpecColor a second time.
-			if (System.Math.Abs(material.Shininess) < float.Epsilon)
+			if (System.Math.Abs(material.Effect.Shininess) < float.Epsilon)
 			{
 				element.Add(new XElement("shadertime",
 					new XAttribute("name", "PSMaterial"),
@@ -62,9 +61,9 @@ namespace Toe.ContentPipeline.Urho3d
 			{
 				element.Add(new XElement("parameter",
 					new XAttribute("name", "MatSpecColor"),
-					new XAttribute("value", material.Specular.ToXAttribute())));
+					new XAttribute("value", material.Effect.Specular.ToXAttribute())));
 			}
-			writer.Write(element.ToString());
+			writer.Write(System.Text.Encoding.UTF8.GetBytes(element.ToString()));
 		}
 
 		/// <summary>

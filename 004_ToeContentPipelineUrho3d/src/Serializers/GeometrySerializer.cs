@@ -111,11 +111,17 @@ namespace Toe.ContentPipeline.Urho3d.Serializers
 					// Throws on any vertex source type without a code.
 					switch (submesh.VertexSourceType)
 					{
+						case VertexSourceType.Triangles:
+							writer.Write(0);
+							break;
 						case VertexSourceType.List:
 							writer.Write(2);
 							break;
 						case VertexSourceType.TriangleStrip:
-							writer.Write(1);
+							writer.Write(3);
+							break;
+						case VertexSourceType.TriangleFan:
+							writer.Write(5);
 							break;
 						case VertexSourceType.Lines:
 							writer.Write(1);

@@ -32,10 +32,9 @@ namespace Toe.ContentPipeline.Urho3d.Serializers
 			// Pairs every node that has no children with each element that references it. A node
 			// referenced by two elements is written twice.
 			var i =
-				from node in scene.GetNodesDepthFirst()
-				where node.Child == null
-				from element in scene.Elements
-				where element.ReferencedNodes.Contains(node)
+				from node in scene.Nodes.SelectMany(GetNodesDepthFirst)
+				where node.Nodes.Count == 0
+				from element in GetElements(node)
 				select new { node, element };
 			// Counting runs the query once, and the foreach below runs it again, so both passes
 			// must give the same result.
@@ -60,7 +59,7 @@ namespace Toe.ContentPipeline.Urho3d.Serializers
 			writer.Write((UInt32)0);
 		}
 
-		private void WriteNode(IElement element, ISceneElement sceneElement, BinaryWriter writer, ref uint index)
+		private void WriteNode(INode element, object sceneElement, BinaryWriter writer, ref uint index)
 		{
 			// Ids are assigned in pre-order starting at 1, shared across the whole scene through
 			// the ref counter.
@@ -86,18 +85,18 @@ namespace Toe.ContentPipeline.Urho3d.Serializers
 			writer.Write((UInt32)12);
 			writer.Write((Vector3)element.Scale);
 			writer.Write((UInt32)0);
-			if (element.Child == null)
+			if (element.Nodes.Count == 0)
 			{
-				switch (sceneElement.Type)
+				switch (sceneElement)
 				{
-					case SceneElementType.Geometry:
+					case MeshReference meshReference:
 						writer.Write((UInt32)1);
 						var find1 = scene.Geometries.Select((g, i) => new
 							{
 								g,
 								i
 							})
-							.FirstOrDefault(a => a.g == ((GeometryElement)sceneElement).Geometry);
+							.FirstOrDefault(a => a.g == meshReference.Mesh);
 						if (find1 == null)
 						{
 							writer.Write((UInt32)0);
@@ -109,35 +108,40 @@ namespace Toe.ContentPipeline.Urho3d.Serializers
 							writer.Write(find1.i + 1);
 						}
 						break;
-					case SceneElementType.Camera:
+					case CameraReference cameraReference:
 						writer.Write((UInt32)5);
-						var cameraElement = (CameraElement)sceneElement;
-						writer.Write(cameraElement.Camera.HorizontalFov);
-						writer.Write((sbyte)(cameraElement.Camera.Orthogonal ? 1 : 0));
-						writer.Write((float)cameraElement.Camera.Ortographic.Zoom);
-						writer.Write((float)cameraElement.Camera.Ortographic.Left);
-						writer.Write((float)cameraElement.Camera.Ortographic.Right);
-						writer.Write((float)cameraElement.Camera.Ortographic.Top);
-						writer.Write((float)cameraElement.Camera.Ortographic.Bottom);
+						var technique = ((Camera)cameraReference.Camera).Technique;
+						var orthographic = technique as OrthographicCamera;
+						// Orthographic extents: XMag is half the width, the height follows the aspect ratio.
+						var halfWidth = orthographic?.XMag ?? 0f;
+						var halfHeight = technique?.AspectRatio > 0 ? halfWidth / technique.AspectRatio : halfWidth;
+						writer.Write((technique as PerspectiveCamera)?.XFov ?? 0f);
+						writer.Write((sbyte)(orthographic != null ? 1 : 0));
+						writer.Write(1f);
+						writer.Write(-halfWidth);
+						writer.Write(halfWidth);
+						writer.Write(halfHeight);
+						writer.Write(-halfHeight);
 						break;
-					case SceneElementType.Light:
+					case LightReference lightReference:
 						writer.Write((UInt32)2);
-						var lightElement = (LightElement)sceneElement;
-						writer.Write((float)lightElement.Light.Color.Rgb.R);
-						writer.Write((float)lightElement.Light.Color.Rgb.G);
-						writer.Write((float)lightElement.Light.Color.Rgb.B);
-						writer.Write((float)lightElement.Light.Color.Alpha);
-						writer.Write((float)lightElement.Light.Intensity);
+						var color = (lightReference.Light.Technique ?? new LightTechnique()).Color;
+						writer.Write(color.X);
+						writer.Write(color.Y);
+						writer.Write(color.Z);
+						writer.Write(color.W);
+						// The scene model has no light intensity.
+						writer.Write(1f);
 						break;
 					default:
-						throw new NotSupportedException("Element with type " + sceneElement.Type + " not supported");
+						throw new NotSupportedException("Element with type " + sceneElement.GetType() + " not supported");
 				}
 			}
 			else
 			{
 				writer.Write((UInt32)0);
-				var nodes = element.Child != null
-							? GetNodesDepthFirst(element.Child)
+				var nodes = element.Nodes.Count != 0
+							? element.Nodes.SelectMany(GetNodesDepthFirst)
 							: null;
 				var count = (UInt32)(nodes != null
 									? nodes.Count()
@@ -150,10 +154,10 @@ namespace Toe.ContentPipeline.Urho3d.Serializers
 					writer.Write(id - i - 1);
 				}
 			}
-			if (element.Child == null)
+			if (element.Nodes.Count == 0)
 			{
-				var mdlgeom = sceneElement as GeometryElement;
-				var geometry = mdlgeom?.Geometry;
+				var mdlgeom = sceneElement as MeshReference;
+				var geometry = mdlgeom?.Mesh;
 				if (geometry == null)
 				{
 					writer.Write((UInt32)0);
@@ -162,9 +166,10 @@ namespace Toe.ContentPipeline.Urho3d.Serializers
 				{
 					// The count is the smaller of the two material counts, but the loop writes one
 					// index for every owner material.
-					writer.Write((UInt32)System.Math.Min(geometry.Materials.Count, (sceneElement as IMaterialOwner)?.Materials.Count() ?? 0));
+					var materials = mdlgeom.BindMaterial?.Materials ?? new List<IMaterial>();
+					writer.Write((UInt32)System.Math.Min(geometry.Submeshes.Count, materials.Count));
 					int indexOf =  0;
-					foreach (var srcMat in ((IMaterialOwner)mdlgeom).Materials)
+					foreach (var srcMat in materials)
 					{
 						writer.Write(indexOf++ + 1);
 					}
@@ -176,12 +181,12 @@ namespace Toe.ContentPipeline.Urho3d.Serializers
 				writer.Write((UInt32)0);
 				writer.Write((UInt32)0);
 			}
-			if (element.Child != null)
+			if (element.Nodes.Count != 0)
 			{
-				foreach (var child in element.Child)
+				foreach (var child in element.Nodes)
 				{
 					// A child without a referencing scene element is skipped, so it gets no id.
-					var sceneChild = scene.Elements.FirstOrDefault(e => e.ReferencedNodes.Contains(child));
+					var sceneChild = GetElements(child).FirstOrDefault();
 					if (sceneChild != null)
 					{
 						WriteNode(child, sceneChild, writer, ref index);
@@ -193,14 +198,14 @@ namespace Toe.ContentPipeline.Urho3d.Serializers
 		/// <summary>
 		/// Yields leaves before their parents, post-order, with the root last.
 		/// </summary>
-		private IEnumerable<IElement> GetNodesDepthFirst(IElement root)
+		private IEnumerable<INode> GetNodesDepthFirst(INode root)
 		{
-			if (root.Child == null)
+			if (root.Nodes.Count == 0)
 			{
 				yield return root;
 				yield break;
 			}
-			foreach (var child in root.Child)
+			foreach (var child in root.Nodes)
 			{
 				foreach (var node in GetNodesDepthFirst(child))
 				{
@@ -208,6 +213,14 @@ namespace Toe.ContentPipeline.Urho3d.Serializers
 				}
 			}
 			yield return root;
+		}
+
+		/// <summary>
+		/// The mesh, camera and light references of a node: what it places in the scene.
+		/// </summary>
+		private static IEnumerable<object> GetElements(INode node)
+		{
+			return node.Meshes.Cast<object>().Concat(node.Cameras).Concat(node.Lights);
 		}
 
 		public string Name => fileName;
