@@ -30,7 +30,7 @@ namespace GamesGraphicsMedia.Tests.UrhoSharpEditor
 
             var player = Process.Start(new ProcessStartInfo(
                 Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") ?? "dotnet",
-                $"\"{typeof(UrhoSharpPlayer.Program).Assembly.Location}\" -data=\"{project.DataFolder}\" -scene=\"\" -lib=\"{library}\"")
+                $"\"{typeof(global::UrhoSharpPlayer.Program).Assembly.Location}\" -data=\"{project.DataFolder}\" -scene=\"\" -lib=\"{library}\"")
             {
                 UseShellExecute = false,
                 RedirectStandardInput = true,
