@@ -12,15 +12,13 @@ namespace Java.Lang
         static readonly Dictionary<IntPtr, Object> peers = new Dictionary<IntPtr, Object>();
         static IntPtr objectClass;
 
-        public IntPtr Handle { get; private set; }
+        IntPtr handle;
 
         /// <summary>
-        /// An object made on the managed side is its own Java-side object.
+        /// An object made on the managed side is its own Java-side object; it gets its handle when first asked.
         /// </summary>
         public Object()
         {
-            Handle = JNIEnv.NewObjectReference(this);
-            register(this);
         }
 
         /// <summary>
@@ -28,8 +26,22 @@ namespace Java.Lang
         /// </summary>
         protected Object(IntPtr javaReference, JniHandleOwnership transfer)
         {
-            Handle = javaReference;
+            handle = javaReference;
             register(this);
+        }
+
+        public IntPtr Handle
+        {
+            get
+            {
+                lock (peers)
+                    if (handle == IntPtr.Zero)
+                    {
+                        handle = JNIEnv.NewObjectReference(this);
+                        register(this);
+                    }
+                return handle;
+            }
         }
 
         protected virtual IntPtr ThresholdClass
@@ -45,7 +57,7 @@ namespace Java.Lang
         static void register(Object peer)
         {
             lock (peers)
-                peers[peer.Handle] = peer;
+                peers[peer.handle] = peer;
         }
 
         public static T GetObject<T>(IntPtr jnienv, IntPtr handle, JniHandleOwnership transfer) where T : class, IJavaObject
