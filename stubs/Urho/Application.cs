@@ -5,7 +5,8 @@
 //   Application.Launch()             makes the application current (HasCurrent), calls Start(), raises Started.
 //   Application.RunFrame(timeStep)   one frame: runs the actions queued by InvokeOnMain, calls OnUpdate(timeStep),
 //                                    raises Update, then ends the input frame (presses and mouse movement cleared).
-//   Application.Run()                Launch(), then frames until Exit() was called; returns 0.
+//   Application.Run()                Launch(), then frames until Exit() was called; returns 0 (at once when the
+//                                    options name an ExternalWindow: the frames then run on a thread of their own).
 //   Application.IsClosed             true once Exit() or Dispose() was called; RunFrame does nothing then.
 //   Gui.Button.Press()               a tap: fires Pressed when the button is enabled and not disposed.
 //   Input.RaiseMouseButtonDown/RaiseMouseMoved/RaiseTouchBegin/RaiseTouchMove raise the input events at a position;
@@ -30,7 +31,7 @@ namespace Urho
         public Application(ApplicationOptions options)
         {
             Options = options ?? new ApplicationOptions(null);
-            Context = new Context();
+            Context = new object();
             Engine = new Engine();
             Graphics = new Graphics();
             Renderer = new Renderer();
@@ -51,7 +52,7 @@ namespace Urho
         public event Action<UpdateEventArgs> Update;
 
         public ApplicationOptions Options { get; }
-        public Context Context { get; }
+        public object Context { get; }
         public Engine Engine { get; }
         public Graphics Graphics { get; }
         public Renderer Renderer { get; }
@@ -91,6 +92,16 @@ namespace Urho
         public int Run()
         {
             Launch();
+            // Inside a host's window (ExternalWindow) Run returns at once and the frames go on beside the host.
+            if (Options.ExternalWindow != IntPtr.Zero)
+                new Thread(RunFrames) { IsBackground = true }.Start();
+            else
+                RunFrames();
+            return 0;
+        }
+
+        void RunFrames()
+        {
             while (!isClosed)
             {
                 float timeStep = 1f / (Engine.MaxFps > 0 ? Engine.MaxFps : 60);
@@ -98,7 +109,6 @@ namespace Urho
                 if (Options.LimitFps)
                     Thread.Sleep(TimeSpan.FromSeconds(timeStep));
             }
-            return 0;
         }
 
         public Task Exit()
@@ -160,8 +170,6 @@ namespace Urho
 
     public enum PrimitiveType { TriangleList, LineList, PointList, TriangleStrip, LineStrip, TriangleFan }
 
-    public class Context { }
-
     public class Engine
     {
         public int MaxFps { get; set; } = 200;
@@ -179,7 +187,7 @@ namespace Urho
 
     public class Viewport
     {
-        public Viewport(Context context, Scene scene, Camera camera, RenderPath renderPath)
+        public Viewport(object context, Scene scene, Camera camera, RenderPath renderPath)
         {
             Scene = scene;
             Camera = camera;

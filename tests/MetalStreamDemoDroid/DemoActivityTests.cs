@@ -64,7 +64,7 @@ namespace GamesGraphicsMedia.Tests.MetalStreamDemoDroid
             start();
 
             List<string> labels = buttons(mApp.UI.Root).Select(label).ToList();
-            Assert.IsType<MetalStreamDemo.Droid.Data.DataFactoryDroid>(mApp.dataFactory);
+            Assert.IsType<global::MetalStreamDemo.Droid.Data.DataFactoryDroid>(mApp.dataFactory);
             Assert.Equal(2, labels.Count);
             Assert.Contains("R", labels);
             Assert.Contains(labels, l => l == "..." || l == "Touch here");

@@ -59,7 +59,7 @@ namespace MetalStreamDemo.Droid
 
         Urho.Application.Started+=Application_Started;
 
-            sensor_manager = (SensorManager)GetSystemService(Android.Content.Context.SensorService);
+            sensor_manager = (SensorManager)GetSystemService(Context.SensorService);
             accel_sensor = sensor_manager.GetDefaultSensor(SensorType.Accelerometer);
             sensor_manager.RegisterListener(this, accel_sensor, SensorDelay.Game);
             RequestedOrientation = ScreenOrientation.Landscape;

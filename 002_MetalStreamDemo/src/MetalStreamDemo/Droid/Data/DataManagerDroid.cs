@@ -26,7 +26,7 @@ namespace MetalStreamDemo.Droid.Data
         /// </summary>
         SQLiteDatabase mDb;
         DemoSQLiteOpenHelper mDbHelper;
-        public DataManagerDroid (Android.Content.Context context) : base ()
+        public DataManagerDroid (Context context) : base ()
         {
             mDbHelper = new DemoSQLiteOpenHelper (context);
         }
