@@ -31,11 +31,13 @@ namespace GamesGraphicsMedia.Tests.MetalStreamDemo
         readonly FluidSimulationDemo app = new FluidSimulationDemo(new ApplicationOptions(assetsFolder: ""));
         readonly Shop shop = new Shop();
         readonly CppInterface cpp = new CppInterface();
+        readonly DataFactory factory = new global::MetalStreamDemo.Droid.Data.DataFactoryDroid(new Android.Content.Context {
+            DataDir = new Java.IO.File(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "MetalStreamDemoTests", Guid.NewGuid().ToString())) });
 
         public DemoTests()
         {
             app.Launch();
-            app.dataFactory = new MemoryDataFactory();
+            app.dataFactory = factory;
             app.GO_TO_SHOP = shop;
             Frames(1);
         }
@@ -183,7 +185,7 @@ namespace GamesGraphicsMedia.Tests.MetalStreamDemo
 
             Press("Three towers");
             int size = cpp.getFluidBoxSizeX();
-            var expected = new MemoryDataManager().getDesign(-18).designElements.Select(e => new[] { e.desEl_Type,
+            var expected = factory.createDataManager().getDesign(-18).designElements.Select(e => new[] { e.desEl_Type,
                 (int)(e.desEl_MinX * size), (int)(e.desEl_MinY * size), (int)(e.desEl_MinZ * size),
                 (int)(e.desEl_MaxX * size), (int)(e.desEl_MaxY * size), (int)(e.desEl_MaxZ * size), e.desEl_Dir });
             var actual = Enumerable.Range(0, cpp.getObjectsCount()).Select(i => new[] { (int)cpp.getObjectType(i),
