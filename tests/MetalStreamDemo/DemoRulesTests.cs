@@ -1,4 +1,3 @@
-using System.Linq;
 using MetalStreamDemo;
 using Xunit;
 
