@@ -35,16 +35,18 @@ namespace Toe.ContentPipeline.Urho3d
 				}
 				var mesh = new SingleStreamMesh { Name = Path.GetFileNameWithoutExtension((stream as FileStream)?.Name) };
 				var vertexStarts = new List<int>();
+				var vertexTotal = 0;
 				var vertexBufferCount = reader.ReadInt32();
 				for (var buffer = 0; buffer < vertexBufferCount; buffer++)
 				{
-					vertexStarts.Add(mesh.Count);
+					vertexStarts.Add(vertexTotal);
 					var vertexCount = reader.ReadInt32();
 					var elementMask = reader.ReadUInt32();
 					reader.ReadInt32(); // morph range start
 					reader.ReadInt32(); // morph range count
 					var bits = Enumerable.Range(0, VertexElement.Elements.Length).Where(bit => (elementMask & (1u << bit)) != 0).ToList();
 					var streams = bits.Select(bit => GetOrAddStream(mesh, bit)).ToList();
+					PadStreams(mesh, vertexTotal);
 					for (var vertex = 0; vertex < vertexCount; vertex++)
 					{
 						for (var i = 0; i < bits.Count; i++)
@@ -53,7 +55,10 @@ namespace Toe.ContentPipeline.Urho3d
 							streams[i]?.Add(value);
 						}
 					}
+					vertexTotal += vertexCount;
 				}
+
+				PadStreams(mesh, vertexTotal);
 
 				var indexBuffers = new List<int[]>();
 				var indexBufferCount = reader.ReadInt32();
@@ -131,6 +136,23 @@ namespace Toe.ContentPipeline.Urho3d
 				if ((collisionMask & 2) != 0)
 				{
 					reader.ReadBytes(6 * sizeof(float)); // bounding box
+				}
+			}
+		}
+
+		/// <summary>
+		/// Fills every stream up to the count with zero values, for the vertices of buffers that
+		/// lack it.
+		/// </summary>
+		private static void PadStreams(SingleStreamMesh mesh, int count)
+		{
+			foreach (var key in mesh.GetStreams())
+			{
+				var stream = mesh.GetStream(key);
+				var zero = ReadValue(new BinaryReader(new MemoryStream(new byte[16])), VertexElement.Elements[Array.IndexOf(StreamKeys, key)].Type);
+				while (stream.Count < count)
+				{
+					stream.Add(zero);
 				}
 			}
 		}

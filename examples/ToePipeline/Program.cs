@@ -17,6 +17,21 @@ namespace ToePipeline
 	{
 		public static int Main(string[] args)
 		{
+			// A missing file, a value that does not parse or a file that is not a model ends the
+			// run with its message.
+			try
+			{
+				return Run(args);
+			}
+			catch (Exception e)
+			{
+				Console.Error.WriteLine(e.Message);
+				return 1;
+			}
+		}
+
+		private static int Run(string[] args)
+		{
 			var operations = new List<Func<IScene, IScene>>();
 			var options = new OptionSet();
 			foreach (var argument in GetPlugins().SelectMany(a => a.CommandLineArguments))

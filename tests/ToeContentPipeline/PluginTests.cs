@@ -47,6 +47,32 @@ namespace GamesGraphicsMedia.Tests.ToeContentPipeline
         }
 
         [Fact]
+        public void OutlineOnASingleStreamMeshAddsAVertexPerCornerWithTheWeldedNormal()
+        {
+            var cube = Cube(1);
+            AddStream(cube, StreamKey.Normal, new[] { new Vector3(0, 0, 1) }, a => 0);
+            var source = cube.ConvertToSignleStreamMesh();
+            var faces = Triangles(source);
+            var mesh = (SingleStreamMesh)NodeMeshes(Run(new AddOutlineSubMesh(), "outline", null, source)).Single();
+
+            var outline = mesh.Submeshes.Last();
+            Assert.Equal(2, mesh.Submeshes.Count);
+            Assert.Equal(24 + 36, mesh.Count);
+            Assert.Equal(Enumerable.Range(24, 36), outline.GetIndexReader(StreamKey.Position));
+            Assert.Equal(faces, Triangles(mesh, outline));
+            var positions = mesh.GetStreamReader<Vector3>(StreamKey.Position);
+            var normals = mesh.GetStreamReader<Vector3>(StreamKey.Normal);
+            Assert.Equal(24 + 36, normals.Count);
+            for (var i = 24; i < mesh.Count; i++)
+            {
+                Assert.Equal(1, normals[i].Length, 4);
+                Assert.True(Vector3.Dot(normals[i], positions[i] - new Vector3(0.5f, 0.5f, 0.5f)) > 0);
+            }
+            // Corners at one place share the welded normal.
+            Assert.All(Enumerable.Range(24, 36).GroupBy(a => positions[a]), a => Assert.Single(a.Select(i => normals[i]).Distinct()));
+        }
+
+        [Fact]
         public void ContrastColorStretchesBrightnessToFullRange()
         {
             var mesh = Quad();
@@ -85,16 +111,32 @@ namespace GamesGraphicsMedia.Tests.ToeContentPipeline
         }
 
         [Fact]
-        public void MergeConvexPolygonsCopiesLinesAndLeavesTrianglesUnimplemented()
+        public void MergeConvexPolygonsJoinsCoplanarTrianglesIntoConvexFansAndCopiesLines()
         {
+            var cube = Cube(1);
+            var material = cube.Submeshes[0].Material;
+            var result = (SeparateStreamsMesh)NodeMeshes(Run(new MergeConvexPolygons(), "mergeconvexpolygons", null, cube)).Single();
+            // Each face's two triangles join into a square; faces in other planes stay apart.
+            Assert.Equal(6, result.Submeshes.Count);
+            Assert.All(result.Submeshes, a => Assert.Equal(VertexSourceType.TriangleFan, a.VertexSourceType));
+            Assert.All(result.Submeshes, a => Assert.Same(material, a.Material));
+            Assert.All(result.Submeshes, a => Assert.Equal(4, a.Count));
+            Assert.All(result.Submeshes, a => Assert.Single(Triangles(result, a).Select(f => FaceNormal(f).Normalized()).Distinct()));
+            Assert.Equal(6, Triangles(result).Sum(a => FaceNormal(a).Length / 2), 4);
+
+            // A 2x1 grid: joining all four triangles would put corners on a straight line.
+            var grid = Grid();
+            result = (SeparateStreamsMesh)NodeMeshes(Run(new MergeConvexPolygons(), "mergeconvexpolygons", null, grid)).Single();
+            Assert.InRange(result.Submeshes.Count, 2, 3);
+            Assert.All(Triangles(result), a => Assert.True(FaceNormal(a).Z > 1e-4f));
+            Assert.Equal(2, Triangles(result).Sum(a => FaceNormal(a).Length / 2), 4);
+
             var mesh = Build(new[] { new Vector3(0, 0, 0), new Vector3(1, 0, 0), new Vector3(1, 0, 0) });
             var lines = mesh.CreateSubmesh(VertexSourceType.Lines);
             lines.SetIndexStream(StreamKey.Position, new[] { 0, 1, 0, 2 });
-            var result = (SeparateStreamsMesh)NodeMeshes(Run(new MergeConvexPolygons(), "mergeconvexpolygons", null, mesh)).Single();
+            result = (SeparateStreamsMesh)NodeMeshes(Run(new MergeConvexPolygons(), "mergeconvexpolygons", null, mesh)).Single();
             Assert.Equal(new[] { 0, 1, 0, 1 }, result.Submeshes.Single().GetIndexStream(StreamKey.Position));
             Assert.Equal(VertexSourceType.Lines, result.Submeshes.Single().VertexSourceType);
-
-            Assert.Throws<NotImplementedContentPipelineException>(() => Run(new MergeConvexPolygons(), "mergeconvexpolygons", null, Quad()));
         }
 
         [Fact]
@@ -110,12 +152,14 @@ namespace GamesGraphicsMedia.Tests.ToeContentPipeline
         [Fact]
         public void MergeSubmeshesJoinsSubmeshesOfOneMaterial()
         {
-            var cube = Cube(1, 2);
-            var material = cube.Submeshes[0].Material;
-            var faces = Triangles(cube);
-            var result = (SeparateStreamsMesh)NodeMeshes(Run(new MergeSubmeshes(), "mergesubmeshes", null, cube)).Single();
-            Assert.Equal(faces, Triangles(result, result.Submeshes.Single()));
-            Assert.Same(material, result.Submeshes.Single().Material);
+            foreach (var cube in new IMesh[] { Cube(1, 2), Cube(1, 2).ConvertToSignleStreamMesh() })
+            {
+                var material = cube.Submeshes[0].Material;
+                var faces = Triangles(cube);
+                var result = NodeMeshes(Run(new MergeSubmeshes(), "mergesubmeshes", null, cube)).Single();
+                Assert.Equal(faces, Triangles(result, result.Submeshes.Single()));
+                Assert.Same(material, result.Submeshes.Single().Material);
+            }
         }
 
         [Fact]
@@ -197,6 +241,10 @@ namespace GamesGraphicsMedia.Tests.ToeContentPipeline
             Assert.Equal(new[] { "mesh_0x0x0", "mesh_1x0x0" }, meshes.Select(a => a.Name));
             Assert.Equal(new[] { 0f, 1f, 0f }, Triangles(meshes[0]).Single().Select(a => a.X));
             Assert.Equal(new[] { 9f, 10f, 10f }, Triangles(meshes[1]).Single().Select(a => a.X));
+
+            // A flat grid still has one cell across its flat axis.
+            var grid = Grid();
+            Assert.Equal(4, NodeMeshes(Run(new SplitIntoBlocks(), "splitintoblocks=", "2", grid)).Sum(a => Triangles(a).Count));
         }
     }
 }

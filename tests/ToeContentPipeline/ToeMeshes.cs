@@ -50,6 +50,15 @@ namespace GamesGraphicsMedia.Tests.ToeContentPipeline
         }
 
         /// <summary>
+        /// Flat 2x1 grid in z = 0 as four counter-clockwise triangles.
+        /// </summary>
+        public static SeparateStreamsMesh Grid()
+        {
+            return Build(new[] { new Vector3(0, 0, 0), new Vector3(1, 0, 0), new Vector3(2, 0, 0), new Vector3(0, 1, 0), new Vector3(1, 1, 0), new Vector3(2, 1, 0) },
+                new[] { 0, 1, 4, 0, 4, 3, 1, 2, 5, 1, 5, 4 });
+        }
+
+        /// <summary>
         /// Cube from 0 to size with 4 positions per face (24), faces wound outwards; faces are split
         /// over the given number of submeshes.
         /// </summary>

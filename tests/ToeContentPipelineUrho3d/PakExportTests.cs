@@ -10,6 +10,7 @@ using Toe.ContentPipeline.ColorSource;
 using Toe.ContentPipeline.Containers;
 using Toe.ContentPipeline.Image;
 using Toe.ContentPipeline.Urho3d;
+using Toe.ContentPipeline.Urho3d.Serializers;
 using Xunit;
 
 namespace GamesGraphicsMedia.Tests.ToeContentPipelineUrho3d
@@ -133,6 +134,58 @@ namespace GamesGraphicsMedia.Tests.ToeContentPipelineUrho3d
 			return scene.Geometries.Single();
 		}
 
+		/// <summary>
+		/// A model of two quads in two vertex buffers, without bones: the first buffer holds
+		/// positions only (z = 0), the second positions, normals (0, 0, 1) and texture coordinates
+		/// (z = 1).
+		/// </summary>
+		private static byte[] TwoBufferModel()
+		{
+			var stream = new MemoryStream();
+			var writer = new BinaryWriter(stream);
+			writer.Write(Encoding.ASCII.GetBytes("UMDL"));
+			writer.Write(2);
+			foreach (var z in new[] { 0, 1 })
+			{
+				writer.Write(4);
+				writer.Write(z == 0 ? 1u : 1u | 2u | 8u);
+				writer.Write(0L); // morph range
+				foreach (var corner in Positions.Take(4))
+				{
+					writer.Write(new Vector3(corner.X, corner.Y, z));
+					if (z == 1)
+					{
+						writer.Write(new Vector3(0, 0, 1));
+						writer.Write(new Vector2(corner.X, corner.Y));
+					}
+				}
+			}
+			writer.Write(1);
+			writer.Write(6);
+			writer.Write(sizeof(ushort));
+			foreach (var index in Indices[VertexSourceType.Triangles])
+			{
+				writer.Write((ushort)index);
+			}
+			writer.Write(2);
+			foreach (var buffer in new[] { 0, 1 })
+			{
+				// No bone mapping, one level of detail: a triangle list of the whole index buffer.
+				writer.Write(0);
+				writer.Write(1);
+				writer.Write(0f);
+				writer.Write(0);
+				writer.Write(buffer);
+				writer.Write(0);
+				writer.Write(0);
+				writer.Write(6);
+			}
+			writer.Write(0L); // no morphs, no bones
+			writer.Write(new Vector3(0, 0, 0));
+			writer.Write(new Vector3(1, 1, 1));
+			return stream.ToArray();
+		}
+
 		[Fact]
 		public void PakDirectoryPointsAtEveryEntry()
 		{
@@ -166,6 +219,17 @@ namespace GamesGraphicsMedia.Tests.ToeContentPipelineUrho3d
 		}
 
 		[Fact]
+		public void VertexBuffersWithDifferentElementsKeepEachVertexsValues()
+		{
+			var mesh = ReadModel(TwoBufferModel());
+
+			Assert.Equal(Positions.Take(4).Select(a => new Vector3(a.X, a.Y, 0)).Concat(Positions.Take(4).Select(a => new Vector3(a.X, a.Y, 1))), mesh.GetStreamReader<Vector3>(StreamKey.Position));
+			Assert.Equal(Enumerable.Repeat(Vector3.Zero, 4).Concat(Enumerable.Repeat(new Vector3(0, 0, 1), 4)), mesh.GetStreamReader<Vector3>(StreamKey.Normal));
+			Assert.Equal(new Vector2(1, 1), mesh.GetStreamReader<Vector2>(StreamKey.TexCoord0)[6]);
+			Assert.Equal(new[] { 4, 5, 6, 4, 6, 7 }, mesh.Submeshes[1].GetIndexReader(StreamKey.Position));
+		}
+
+		[Fact]
 		public void MaterialEntryIsPlainXml()
 		{
 			var xml = XElement.Parse(Encoding.UTF8.GetString(PakEntry(BuildScene(VertexSourceType.Triangles), "Materials/paint.xml")));
@@ -184,6 +248,20 @@ namespace GamesGraphicsMedia.Tests.ToeContentPipelineUrho3d
 
 			Assert.Contains("Body\0", text);
 			Assert.Contains("Lamp\0", text);
+		}
+
+		[Fact]
+		public void SceneEntryPointsAtTheBoundMaterialsPlaceInTheScene()
+		{
+			var scene = BuildScene(VertexSourceType.Triangles);
+			scene.Materials.Insert(0, new Material { Name = "unused", Effect = scene.Materials[0].Effect });
+			var entry = PakEntry(scene, "Scenes/scene.bin");
+
+			// After the name: guid, zero, sized position, rotation and scale, and a zero; then the
+			// model's type, geometry reference, material count and material references.
+			var reader = new BinaryReader(new MemoryStream(entry));
+			reader.BaseStream.Position = Encoding.UTF8.GetString(entry).IndexOf("Body\0") + 5 + 76;
+			Assert.Equal(new[] { 1, 1, 1, 2 }, new[] { reader.ReadInt32(), reader.ReadInt32(), reader.ReadInt32(), reader.ReadInt32() });
 		}
 
 		[Fact]
@@ -212,6 +290,36 @@ namespace GamesGraphicsMedia.Tests.ToeContentPipelineUrho3d
 			var mesh = ReadModel(pak.Skip(entry.Offset).Take(entry.Size).ToArray());
 			Assert.Equal(Positions.Select(a => a * 2), mesh.GetStreamReader<Vector3>(StreamKey.Position));
 			Assert.Equal(new[] { 0, 2, 1, 0, 3, 2 }, mesh.Submeshes.Single().GetIndexReader(StreamKey.Position));
+		}
+
+		[Fact]
+		public void ExampleWritesTheBoxCornerBonesAsRoots()
+		{
+			var input = Path.Combine(folder, "quads.mdl");
+			var output = Path.Combine(folder, "quads.pak");
+			File.WriteAllBytes(input, TwoBufferModel());
+
+			Assert.Equal(0, ToePipeline.Program.Main(new[] { input, output, "--addffd" }));
+
+			var pak = File.ReadAllBytes(output);
+			var entry = ReadDirectory(pak).Single(a => a.Name == "Models/quads.mdl");
+			var bones = ReadModel(pak.Skip(entry.Offset).Take(entry.Size).ToArray()).Bones;
+			Assert.Equal(8, bones.Count);
+			Assert.All(bones, a => Assert.Equal(-1, a.Parent));
+		}
+
+		[Fact]
+		public void ExampleEndsWithTheMessageOnAMissingFileABadValueOrAFileThatIsNoModel()
+		{
+			var model = Path.Combine(folder, "body.mdl");
+			var text = Path.Combine(folder, "text.mdl");
+			File.WriteAllBytes(model, TwoBufferModel());
+			File.WriteAllText(text, "not a model");
+			var output = Path.Combine(folder, "out.pak");
+
+			Assert.Equal(1, ToePipeline.Program.Main(new[] { Path.Combine(folder, "missing.mdl"), output }));
+			Assert.Equal(1, ToePipeline.Program.Main(new[] { model, output, "--scale=abc" }));
+			Assert.Equal(1, ToePipeline.Program.Main(new[] { text, output }));
 		}
 	}
 }

@@ -124,23 +124,19 @@ namespace GamesGraphicsMedia.Tests.UrhoSharpEditor
         }
 
         [Fact]
-        public void ReopenedRecentProjectMovesToTopAndPersists()
+        public void SavedRecentProjectsComeBackInOrderAndAnEntryOpensItsFolder()
         {
             var configuration = new EditorConfiguration(_folder);
-            configuration.StartScreenConfiguration.RecentProjects.AddRange(new[] {"first", "second"});
+            configuration.StartScreenConfiguration.RecentProjects.AddRange(new[] {"second", "first"});
             configuration.SaveConfigs();
             var windows = new WindowFactory();
 
-            var entry = new EditorConfiguration(_folder).StartScreenConfiguration.RecentProjects
-                .Select(path => new RecentProjectViewModel(path, windows)).Last();
-            entry.OpenProjectCommand.Execute(null);
-            // The start screen registers the opened folder: removed, put first, saved.
-            var projects = configuration.StartScreenConfiguration.RecentProjects;
-            projects.Remove(windows.Opened);
-            projects.Insert(0, windows.Opened);
-            configuration.SaveConfigs();
+            var entries = new EditorConfiguration(_folder).StartScreenConfiguration.RecentProjects
+                .Select(path => new RecentProjectViewModel(path, windows)).ToList();
+            entries[1].OpenProjectCommand.Execute(null);
 
-            Assert.Equal(new[] {"second", "first"}, new EditorConfiguration(_folder).StartScreenConfiguration.RecentProjects);
+            Assert.Equal(new[] {"second", "first"}, entries.Select(a => a.Name));
+            Assert.Equal("first", windows.Opened);
         }
 
         private class WindowFactory : IMainWindowFactory

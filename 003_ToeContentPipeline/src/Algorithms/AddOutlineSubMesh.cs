@@ -172,8 +172,17 @@ namespace Toe.ContentPipeline.Algorithms
 
         private IMesh ApplyToSingleStreamMesh(SingleStreamMesh mesh, PosMap posMap)
         {
-
-
+            // One new vertex per face corner: the corner's own values, with the welded averaged
+            // normal in place of its normal.
+            var corners = mesh.Submeshes.SelectMany(a => a.GetFaces(StreamKey.Position)).SelectMany(a => a.Indices).ToList();
+            var start = mesh.Count;
+            foreach (var key in mesh.GetStreams())
+            {
+                var stream = mesh.SetStream(key, mesh.GetStream(key).Clone());
+                foreach (var index in corners)
+                    stream.Add(key == StreamKey.Normal ? posMap.Normals[posMap.GetUniqueIndex(index)] : stream[index]);
+            }
+            mesh.Submeshes.Add(new SingleStreamSubmesh(mesh, VertexSourceType.Triangles, Enumerable.Range(start, corners.Count).ToList()));
 
             return mesh;
         }

@@ -34,12 +34,40 @@ namespace Toe.ContentPipeline.Algorithms
                         // Each face becomes a polygon whose corners are resolved through the
                         // position index stream into the mesh's shared positions.
                         var polygons = submesh.GetFaces().Select(a => new Ploygon(a, submesh.GetIndexReader(StreamKey.Position), positions)).ToList();
-                        // Edges are grouped by their endpoint positions, so neighbouring faces can
-                        // be found even when they use different indices.
-                        var edges = polygons.SelectMany(@_ => Enumerable.Range(0, @_.Count).Select(_1 => new { Key = @_.GetEdge(_1), P = new PolygonReference { Polygon = @_, Start = _1 } })).ToLookup(a => a.Key, a => a.P);
-                        // Any submesh made of triangles stops here, so only non-triangle submeshes
-                        // get through to the result.
-                        throw new NotImplementedContentPipelineException();
+                        // Passes repeat until no neighbours join; each pass looks the edges up anew
+                        // and joins each polygon at most once.
+                        for (var joined = true; joined;)
+                        {
+                            joined = false;
+                            // Edges are grouped by their endpoint positions, so neighbouring faces
+                            // can be found even when they use different indices.
+                            var edges = polygons.SelectMany(@_ => Enumerable.Range(0, @_.Count).Select(_1 => new { Key = @_.GetEdge(_1), P = new PolygonReference { Polygon = @_, Start = _1 } })).ToLookup(a => a.Key, a => a.P);
+                            foreach (var polygon in polygons.ToList())
+                            {
+                                for (var start = 0; start < polygon.Count && polygons.Contains(polygon); start++)
+                                {
+                                    // A neighbour runs the shared edge the other way.
+                                    var edge = polygon.GetEdge(start);
+                                    foreach (var neighbour in edges[new Edge { A = edge.B, B = edge.A }].Where(a => a.Polygon != polygon && polygons.Contains(a.Polygon)))
+                                    {
+                                        var union = polygon.Join(start, neighbour);
+                                        if (union != null)
+                                        {
+                                            polygons[polygons.IndexOf(polygon)] = union;
+                                            polygons.Remove(neighbour.Polygon);
+                                            joined = true;
+                                            break;
+                                        }
+                                    }
+                                }
+                            }
+                        }
+                        // There is no polygon primitive: a convex polygon goes out as a fan.
+                        foreach (var polygon in polygons)
+                        {
+                            CopySubmesh(res, submesh, resStreams, polygon);
+                        }
+                        break;
                     default:
                         // Non-triangle submeshes are copied across with their indices remapped
                         // into the result's streams.
@@ -50,9 +78,12 @@ namespace Toe.ContentPipeline.Algorithms
             yield return res;
         }
 
-        private static void CopySubmesh(SeparateStreamsMesh res, ISubMesh submesh, StreamConversionCollection resStreams)
+        /// <summary>
+        /// Copies the submesh, or only the polygon's corners of it as a triangle fan.
+        /// </summary>
+        private static void CopySubmesh(SeparateStreamsMesh res, ISubMesh submesh, StreamConversionCollection resStreams, Ploygon polygon = null)
         {
-            var resSm = res.CreateSubmesh(submesh.VertexSourceType);
+            var resSm = res.CreateSubmesh(polygon == null ? submesh.VertexSourceType : VertexSourceType.TriangleFan);
             resSm.Name = submesh.Name;
             resSm.Material = submesh.Material;
             foreach (var indexKey in submesh.GetIndexKeys())
@@ -61,7 +92,8 @@ namespace Toe.ContentPipeline.Algorithms
                 // Each index key needs a conversion entry that PrepareDictionaries set up
                 // beforehand.
                 var streamConversionPair = resStreams[indexKey];
-                idxStream.AddRange(streamConversionPair.CopyRange(submesh.GetIndexReader(indexKey)));
+                var indices = submesh.GetIndexReader(indexKey);
+                idxStream.AddRange(streamConversionPair.CopyRange(polygon == null ? indices : polygon.Vertices.Select(a => indices[a.Index]).ToList()));
                 resSm.SetIndexStream(indexKey, idxStream);
             }
         }
@@ -106,6 +138,42 @@ namespace Toe.ContentPipeline.Algorithms
             public int Count
             {
                 get { return this.Vertices.Count; }
+            }
+
+            /// <summary>
+            /// This polygon joined with the other across this one's edge at start, or null when the
+            /// two lie in different planes or the joined polygon is not convex.
+            /// </summary>
+            public Ploygon Join(int start, PolygonReference other)
+            {
+                var otherNormal = other.Polygon.Normal;
+                if (Vector3.Dot(this.Normal, otherNormal) <= 0 || Vector3.Cross(this.Normal, otherNormal).Length > 1e-4f * this.Normal.Length * otherNormal.Length)
+                {
+                    return null;
+                }
+
+                // This polygon's corners from the end of the shared edge round to its start, then
+                // the other's corners that are not on the edge.
+                var result = new Ploygon { Normal = this.Normal };
+                result.Vertices.AddRange(Enumerable.Range(start + 1, this.Count).Select(a => this.Vertices[a % this.Count]));
+                result.Vertices.AddRange(Enumerable.Range(other.Start + 2, other.Polygon.Count - 2).Select(a => other.Polygon.Vertices[a % other.Polygon.Count]));
+                return result.IsConvex() ? result : null;
+            }
+
+            /// <summary>
+            /// Every corner turns the way of the normal; a straight corner would give the fan a
+            /// triangle without area.
+            /// </summary>
+            private bool IsConvex()
+            {
+                return Enumerable.Range(0, this.Count).All(a =>
+                {
+                    var edge = this.GetEdge(a);
+                    var next = this.GetEdge(a + 1);
+                    var along = edge.B - edge.A;
+                    var then = next.B - next.A;
+                    return Vector3.Dot(Vector3.Cross(along, then), this.Normal) > 1e-4f * along.Length * then.Length * this.Normal.Length;
+                });
             }
         }
 

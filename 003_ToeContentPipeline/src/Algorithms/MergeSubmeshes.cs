@@ -20,9 +20,11 @@ namespace Toe.ContentPipeline.Algorithms
       #region Overrides of MeshRemappingPlugin
       public override IEnumerable<IMesh> ApplyToMesh(IMesh geometry)
       {
-         // Only meshes with separate streams are supported; any other mesh type throws.
+         // Only meshes with separate or single streams are supported; any other mesh type throws.
          if (geometry is SeparateStreamsMesh)
             return ApplyOnSeparateStreamMesh((SeparateStreamsMesh) geometry);
+         if (geometry is SingleStreamMesh)
+            return ApplyOnSingleStreamMesh((SingleStreamMesh) geometry);
          throw new NotImplementedContentPipelineException();
       }
       #endregion
@@ -40,6 +42,15 @@ namespace Toe.ContentPipeline.Algorithms
                submesh.SetIndexStream(streamKey, submeshes.SelectMany(a => a.GetIndexReader(streamKey)).ToArray());
             geometry.Submeshes.Add(submesh);
          }
+         yield return geometry;
+      }
+
+      private IEnumerable<IMesh> ApplyOnSingleStreamMesh(SingleStreamMesh geometry)
+      {
+         var groups = geometry.Submeshes.ToLookup(a => a.VertexSourceType);
+         geometry.Submeshes.Clear();
+         foreach (var submeshes in groups)
+            geometry.Submeshes.Add(new SingleStreamSubmesh(geometry, submeshes.Key, submeshes.SelectMany(a => a.GetIndexReader(StreamKey.Position)).ToArray()) { Material = submeshes.First().Material });
          yield return geometry;
       }
    }

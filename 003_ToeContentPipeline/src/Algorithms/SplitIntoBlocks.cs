@@ -285,7 +285,8 @@ namespace Toe.ContentPipeline.Algorithms
 
         Vector3i GetArraySize(Vector3 size, float sideSize)
         {
-            return new Vector3i((int)System.Math.Ceiling(size.X / sideSize), (int)System.Math.Ceiling(size.Y / sideSize), (int)System.Math.Ceiling(size.Z / sideSize));
+            // A flat axis still gets one cell.
+            return new Vector3i(System.Math.Max(1, (int)System.Math.Ceiling(size.X / sideSize)), System.Math.Max(1, (int)System.Math.Ceiling(size.Y / sideSize)), System.Math.Max(1, (int)System.Math.Ceiling(size.Z / sideSize)));
         }
 
         int _numberOfBlocks = 8;

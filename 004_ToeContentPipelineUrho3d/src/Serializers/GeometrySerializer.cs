@@ -158,10 +158,10 @@ namespace Toe.ContentPipeline.Urho3d.Serializers
 			foreach (var bone in geometry.Bones)
 			{
 				writer.WriteStringSZ(bone.Name ?? ("bone" + index));
-				// A negative parent, meaning no parent, is written as index 0.
+				// A negative parent, meaning no parent, is written as the bone's own index.
 				if (bone.Parent < 0)
 				{
-					writer.Write(0);
+					writer.Write(index);
 				}
 				else
 				{

@@ -165,13 +165,12 @@ namespace Toe.ContentPipeline.Urho3d.Serializers
 				else
 				{
 					// The count is the smaller of the two material counts, but the loop writes one
-					// index for every owner material.
+					// index for every owner material: its one-based position in scene.Materials.
 					var materials = mdlgeom.BindMaterial?.Materials ?? new List<IMaterial>();
 					writer.Write((UInt32)System.Math.Min(geometry.Submeshes.Count, materials.Count));
-					int indexOf =  0;
 					foreach (var srcMat in materials)
 					{
-						writer.Write(indexOf++ + 1);
+						writer.Write(scene.Materials.IndexOf(srcMat) + 1);
 					}
 				}
 				writer.Write((UInt32)0);
