@@ -38,29 +38,32 @@ namespace Toe.ContentPipeline.Algorithms
                         // and joins each polygon at most once.
                         for (var joined = true; joined;)
                         {
-                            joined = false;
+                            // Polygons joined in this pass; their entries in the lookup are stale.
+                            var gone = new HashSet<Ploygon>();
                             // Edges are grouped by their endpoint positions, so neighbouring faces
                             // can be found even when they use different indices.
                             var edges = polygons.SelectMany(@_ => Enumerable.Range(0, @_.Count).Select(_1 => new { Key = @_.GetEdge(_1), P = new PolygonReference { Polygon = @_, Start = _1 } })).ToLookup(a => a.Key, a => a.P);
                             foreach (var polygon in polygons.ToList())
                             {
-                                for (var start = 0; start < polygon.Count && polygons.Contains(polygon); start++)
+                                for (var start = 0; start < polygon.Count && !gone.Contains(polygon); start++)
                                 {
                                     // A neighbour runs the shared edge the other way.
                                     var edge = polygon.GetEdge(start);
-                                    foreach (var neighbour in edges[new Edge { A = edge.B, B = edge.A }].Where(a => a.Polygon != polygon && polygons.Contains(a.Polygon)))
+                                    foreach (var neighbour in edges[new Edge { A = edge.B, B = edge.A }].Where(a => a.Polygon != polygon && !gone.Contains(a.Polygon)))
                                     {
                                         var union = polygon.Join(start, neighbour);
                                         if (union != null)
                                         {
                                             polygons[polygons.IndexOf(polygon)] = union;
                                             polygons.Remove(neighbour.Polygon);
-                                            joined = true;
+                                            gone.Add(polygon);
+                                            gone.Add(neighbour.Polygon);
                                             break;
                                         }
                                     }
                                 }
                             }
+                            joined = gone.Count > 0;
                         }
                         // There is no polygon primitive: a convex polygon goes out as a fan.
                         foreach (var polygon in polygons)
