@@ -49,27 +49,30 @@ namespace GamesGraphicsMedia.Tests.ToeContentPipeline
         [Fact]
         public void OutlineOnASingleStreamMeshAddsAVertexPerCornerWithTheWeldedNormal()
         {
-            var cube = Cube(1);
-            AddStream(cube, StreamKey.Normal, new[] { new Vector3(0, 0, 1) }, a => 0);
-            var source = cube.ConvertToSignleStreamMesh();
-            var faces = Triangles(source);
-            var mesh = (SingleStreamMesh)NodeMeshes(Run(new AddOutlineSubMesh(), "outline", null, source)).Single();
-
-            var outline = mesh.Submeshes.Last();
-            Assert.Equal(2, mesh.Submeshes.Count);
-            Assert.Equal(24 + 36, mesh.Count);
-            Assert.Equal(Enumerable.Range(24, 36), outline.GetIndexReader(StreamKey.Position));
-            Assert.Equal(faces, Triangles(mesh, outline));
-            var positions = mesh.GetStreamReader<Vector3>(StreamKey.Position);
-            var normals = mesh.GetStreamReader<Vector3>(StreamKey.Normal);
-            Assert.Equal(24 + 36, normals.Count);
-            for (var i = 24; i < mesh.Count; i++)
+            // One cube with a normal stream and one without, which the outline gives one.
+            var withNormals = Cube(1);
+            AddStream(withNormals, StreamKey.Normal, new[] { new Vector3(0, 0, 1) }, a => 0);
+            foreach (var source in new[] { withNormals.ConvertToSignleStreamMesh(), Cube(1).ConvertToSignleStreamMesh() })
             {
-                Assert.Equal(1, normals[i].Length, 4);
-                Assert.True(Vector3.Dot(normals[i], positions[i] - new Vector3(0.5f, 0.5f, 0.5f)) > 0);
+                var faces = Triangles(source);
+                var mesh = (SingleStreamMesh)NodeMeshes(Run(new AddOutlineSubMesh(), "outline", null, source)).Single();
+
+                var outline = mesh.Submeshes.Last();
+                Assert.Equal(2, mesh.Submeshes.Count);
+                Assert.Equal(24 + 36, mesh.Count);
+                Assert.Equal(Enumerable.Range(24, 36), outline.GetIndexReader(StreamKey.Position));
+                Assert.Equal(faces, Triangles(mesh, outline));
+                var positions = mesh.GetStreamReader<Vector3>(StreamKey.Position);
+                var normals = mesh.GetStreamReader<Vector3>(StreamKey.Normal);
+                Assert.Equal(24 + 36, normals.Count);
+                for (var i = 24; i < mesh.Count; i++)
+                {
+                    Assert.Equal(1, normals[i].Length, 4);
+                    Assert.True(Vector3.Dot(normals[i], positions[i] - new Vector3(0.5f, 0.5f, 0.5f)) > 0);
+                }
+                // Corners at one place share the welded normal.
+                Assert.All(Enumerable.Range(24, 36).GroupBy(a => positions[a]), a => Assert.Single(a.Select(i => normals[i]).Distinct()));
             }
-            // Corners at one place share the welded normal.
-            Assert.All(Enumerable.Range(24, 36).GroupBy(a => positions[a]), a => Assert.Single(a.Select(i => normals[i]).Distinct()));
         }
 
         [Fact]

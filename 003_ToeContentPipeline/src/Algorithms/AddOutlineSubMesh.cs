@@ -176,6 +176,8 @@ namespace Toe.ContentPipeline.Algorithms
             // normal in place of its normal.
             var corners = mesh.Submeshes.SelectMany(a => a.GetFaces(StreamKey.Position)).SelectMany(a => a.Indices).ToList();
             var start = mesh.Count;
+            if (!mesh.HasStream(StreamKey.Normal))
+                mesh.SetStream(StreamKey.Normal, new ListMeshStream<Vector3>(new Vector3[start], StreamConverterFactory.Default, null));
             foreach (var key in mesh.GetStreams())
             {
                 var stream = mesh.SetStream(key, mesh.GetStream(key).Clone());
