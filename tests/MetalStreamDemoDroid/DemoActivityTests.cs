@@ -133,11 +133,16 @@ namespace GamesGraphicsMedia.Tests.MetalStreamDemoDroid
         }
 
         /// <summary>
-        /// The demo's program (examples/DemoHost) with the back key pressed once, then twice 300 ms apart.
+        /// The demo's program (examples/DemoHost) with the back key pressed once, then twice 300 ms apart; before
+        /// that, one press on an activity whose engine has not started yet (a second one would end the process).
         /// </summary>
         [Fact]
         public void BackOnceShowsTheExitHintAndTwiceQuits()
         {
+            var starting = new DemoActivity();
+            System.Threading.Thread.Sleep(900);
+            starting.OnBackPressed();
+
             string testAssembly = typeof(DemoActivityTests).Assembly.Location;
             var start = new ProcessStartInfo(System.Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") ?? "dotnet")
             {

@@ -15,6 +15,7 @@ namespace Android.Database
         string GetString(int columnIndex);
         int GetInt(int columnIndex);
         float GetFloat(int columnIndex);
+        void Close();
     }
 
     class SQLiteCursor : Java.Lang.Object, ICursor
@@ -47,6 +48,14 @@ namespace Android.Database
         {
             position = Math.Min(position + 1, rows.Count);
             return position < rows.Count;
+        }
+
+        /// <summary>
+        /// Drops the rows read; the cursor is empty afterwards.
+        /// </summary>
+        public void Close()
+        {
+            rows.Clear();
         }
 
         object value(int columnIndex)

@@ -24,6 +24,7 @@ namespace MetalStreamDemo.Droid
         private Sensor accel_sensor;
 
         DateTime mLastBackButtonPressingTime = DateTime.Now;
+        bool mQuitting = false;
 
         AbsoluteUrhoSurfacePlaceholder mSurface = null;
         LinearLayout mLayout = null;
@@ -168,14 +169,22 @@ namespace MetalStreamDemo.Droid
 
         /// <summary>
         /// Exit is awaited before the main manager is destroyed. System.Environment.Exit terminates
-        /// the process, so Finish does not run after it.
+        /// the process, so Finish does not run after it. Before Show has returned the application
+        /// there is no engine to stop, and only the process ends; a second call while the first
+        /// still waits for the engine does nothing.
         /// </summary>
         async private void quit()
         {
+            if (mQuitting)
+                return;
+            mQuitting = true;
 
-            await mUrhoAppDynGeom.Exit();
+            if (mUrhoAppDynGeom != null)
+            {
+                await mUrhoAppDynGeom.Exit();
 
-            mUrhoAppDynGeom.destroyMainManager();
+                mUrhoAppDynGeom.destroyMainManager();
+            }
 
             System.Environment.Exit(0);
             this.Finish();
@@ -203,7 +212,7 @@ namespace MetalStreamDemo.Droid
                 // press shows the exit hint.
                 if (sd > 100)
                 {
-                    mUrhoAppDynGeom.makeExitToastAsync();
+                    mUrhoAppDynGeom?.makeExitToastAsync();
                 }
             }
         }

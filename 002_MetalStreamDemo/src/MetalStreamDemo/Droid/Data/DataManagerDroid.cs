@@ -52,10 +52,11 @@ namespace MetalStreamDemo.Droid.Data
         // Throws exception in case of SQLite error.
         public override String getOptionAsString (String optName)
         {
+            ICursor cursor = null;
             // Open database
             open ();
             try {
-                ICursor cursor = mDb.Query (DemoSQLiteOpenHelper.TABLE_OPTIONS,
+                cursor = mDb.Query (DemoSQLiteOpenHelper.TABLE_OPTIONS,
                                new String[] { DemoSQLiteOpenHelper.COLUMN_OPT_ID, DemoSQLiteOpenHelper.COLUMN_OPT_NAME, DemoSQLiteOpenHelper.COLUMN_OPT_VALUE },
                                " " + DemoSQLiteOpenHelper.COLUMN_OPT_NAME + " = ? ",
                                new String[] { optName ?? "" }, null, null, null);
@@ -73,6 +74,7 @@ namespace MetalStreamDemo.Droid.Data
                 Log.Write (LogLevel.Error, "SQLite database exception occured: " + e.Message);
                 throw;
             } finally {
+                cursor?.Close ();
                 close ();
             }
         }
@@ -155,10 +157,11 @@ namespace MetalStreamDemo.Droid.Data
             // The list is created before the query, so an empty table gives an empty list, never
             // null.
             List<MetalStreamDemo.Data.Pair<int, string>> res = new List<MetalStreamDemo.Data.Pair<int, string>> ();
+            ICursor cursor = null;
             // Open database
             open ();
             try {
-                ICursor cursor = mDb.Query (DemoSQLiteOpenHelper.TABLE_FLUID_PARAMS,
+                cursor = mDb.Query (DemoSQLiteOpenHelper.TABLE_FLUID_PARAMS,
                                new String[] { DemoSQLiteOpenHelper.COLUMN_FLD_PAR_ID, DemoSQLiteOpenHelper.COLUMN_FLD_PAR_NAME },
                                null, null, null, null, null);
                 // On an empty cursor IsAfterLast is already true, so the loop does not run.
@@ -171,6 +174,7 @@ namespace MetalStreamDemo.Droid.Data
                 Log.Write (LogLevel.Error, "SQLite database exception occured: " + e.Message);
                 throw;
             } finally {
+                cursor?.Close ();
                 close ();
             }
             return res;
@@ -182,10 +186,11 @@ namespace MetalStreamDemo.Droid.Data
         {
             // Returned only when a row with this id exists; otherwise the method returns null.
             FluidParams res = new FluidParams ();
+            ICursor cursor = null;
             // Open database
             open ();
             try {
-                ICursor cursor = mDb.Query (DemoSQLiteOpenHelper.TABLE_FLUID_PARAMS,
+                cursor = mDb.Query (DemoSQLiteOpenHelper.TABLE_FLUID_PARAMS,
                                new String[] { DemoSQLiteOpenHelper.COLUMN_FLD_PAR_ID, DemoSQLiteOpenHelper.COLUMN_FLD_PAR_NAME,
                     DemoSQLiteOpenHelper.COLUMN_FLD_PAR_COLORED_PATTERNS_ON, DemoSQLiteOpenHelper.COLUMN_FLD_PAR_COLORED_PATTERNS_ID,
                     DemoSQLiteOpenHelper.COLUMN_FLD_PAR_TRANSPARENCY, DemoSQLiteOpenHelper.COLUMN_FLD_PAR_FRESNEL_POWER, DemoSQLiteOpenHelper.COLUMN_FLD_PAR_REFRACTION_POWER,
@@ -214,6 +219,7 @@ namespace MetalStreamDemo.Droid.Data
                 throw;
             }
             finally {
+                cursor?.Close ();
                 close ();
             }
             return res;
@@ -319,10 +325,11 @@ namespace MetalStreamDemo.Droid.Data
         public override IEnumerable<MetalStreamDemo.Data.Pair<int, string>> getAllDesigns ()
         {
             List<MetalStreamDemo.Data.Pair<int, string>> res = new List<MetalStreamDemo.Data.Pair<int, string>> ();
+            ICursor cursor = null;
             // Open database
             open ();
             try {
-                ICursor cursor = mDb.Query (DemoSQLiteOpenHelper.TABLE_DESIGNS,
+                cursor = mDb.Query (DemoSQLiteOpenHelper.TABLE_DESIGNS,
                                new String[] { DemoSQLiteOpenHelper.COLUMN_DES_ID, DemoSQLiteOpenHelper.COLUMN_DES_NAME },
                                null, null, null, null, null);
                 cursor.MoveToFirst ();
@@ -334,6 +341,7 @@ namespace MetalStreamDemo.Droid.Data
                 Log.Write (LogLevel.Error, "SQLite database exception occured: " + e.Message);
                 throw;
             } finally {
+                cursor?.Close ();
                 close ();
             }
             return res;
@@ -344,10 +352,11 @@ namespace MetalStreamDemo.Droid.Data
         public override MetalStreamDemo.Data.Design getSavedDesign (int id)
         {
             Design currentDesign = new Design ();
+            ICursor cursor = null;
             // Open database
             open ();
             try {
-                ICursor cursor = mDb.Query (DemoSQLiteOpenHelper.TABLE_DESIGNS,
+                cursor = mDb.Query (DemoSQLiteOpenHelper.TABLE_DESIGNS,
                                new String[] { DemoSQLiteOpenHelper.COLUMN_DES_ID, DemoSQLiteOpenHelper.COLUMN_DES_NAME,
                     DemoSQLiteOpenHelper.COLUMN_DES_BUILT_IN },
                                DemoSQLiteOpenHelper.COLUMN_DES_ID + " = " + id.ToString (),
@@ -360,6 +369,7 @@ namespace MetalStreamDemo.Droid.Data
                 currentDesign.des_Name = cursor.GetString (1);
                 currentDesign.des_BuiltIn = cursor.GetInt (2) == 0 ? false : true;
 
+                cursor.Close ();
                 // The cursor variable is reused for the elements of this design. No order is
                 // requested, so elements come back in whatever order SQLite returns them.
                 cursor = mDb.Query (DemoSQLiteOpenHelper.TABLE_DESIGN_ELEMENTS,
@@ -397,6 +407,7 @@ namespace MetalStreamDemo.Droid.Data
                 throw;
             }
             finally {
+                cursor?.Close ();
                 close ();
             }
         }
