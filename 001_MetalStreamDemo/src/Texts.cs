@@ -177,8 +177,9 @@ namespace MetalStreamDemo
                     else if (unit.Length > 0)
                     {
                         // The check happens before writing, so a word never straddles lines. A
-                        // comma is its own unit, so a line may start with a comma.
-                        if (charsInLine + unit.Length > widthInChars)
+                        // comma is its own unit, so a line may start with a comma. A word too long
+                        // for a line that holds only its indent stays on that line.
+                        if (charsInLine > firstPosInLine && charsInLine + unit.Length > widthInChars)
                         {
                             charsInLine = firstPosInLine;
 
