@@ -70,19 +70,18 @@ namespace Toe.ContentPipeline
         }
 
         /// <summary>
-        /// Lines up this face against each of the three rotations of other, keyed by where this.A
-        /// appears in other.
+        /// Lines up this face against each of the three rotations of other in turn.
         /// </summary>
         public Boolean Equals(FaceIndices other)
         {
-            if (this.A == other.A)
+            if (this.A == other.A && this.B == other.B && this.C == other.C)
             {
-                return this.B == other.B && this.C == other.C;
+                return true;
             }
 
-            if (this.A == other.B)
+            if (this.A == other.B && this.B == other.C && this.C == other.A)
             {
-                return this.B == other.C && this.C == other.A;
+                return true;
             }
 
             return this.A == other.C && this.B == other.A && this.C == other.B;

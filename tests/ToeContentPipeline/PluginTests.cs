@@ -236,6 +236,25 @@ namespace GamesGraphicsMedia.Tests.ToeContentPipeline
         }
 
         [Fact]
+        public void DecimalSwitchValuesReadWithAPointUnderACultureThatWritesCommas()
+        {
+            var culture = System.Globalization.CultureInfo.CurrentCulture;
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                var scaled = NodeMeshes(Run(new Scale(), "s=|scale=", "0.5", Cube(1))).Single();
+                Assert.Equal(new Vector3(0.5f, 0.5f, 0.5f), scaled.BoundingBox.Max);
+                var point = Build(new[] { new Vector3(0, 0, 0) }, new[] { 0 });
+                var billboard = NodeMeshes(Run(new PointsToBillboards(), "pointstobillboards=", "0.5", point)).Single();
+                Assert.Equal(new Vector3(0.5f, 0.5f, 0), billboard.BoundingBox.Max);
+            }
+            finally
+            {
+                System.Globalization.CultureInfo.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
         public void SplitIntoBlocksGivesOneMeshPerOccupiedBlock()
         {
             var mesh = Build(new[] { new Vector3(0, 0, 0), new Vector3(1, 0, 0), new Vector3(0, 1, 1), new Vector3(9, 0, 0), new Vector3(10, 0, 0), new Vector3(10, 1, 1) },

@@ -73,9 +73,8 @@ namespace Toe.ContentPipeline.Algorithms
 		/// </summary>
 		private static float FindRange(IMeshStream posStream, out float maxValue)
 		{
-			// Starting at 1 and 0 means the range always covers at least part of [0, 1] between
-			// min and max lengths; lengths above 1 can raise the max.
-			float minValue = 1;
+			// The range runs from the smallest to the largest length found.
+			float minValue = float.MaxValue;
 			maxValue = 0;
 			foreach (Vector4 vec in posStream.GetReader<Vector4>())
 			{

@@ -28,7 +28,7 @@ namespace Toe.ContentPipeline.Algorithms
             {
                 // An empty or blank argument keeps the 0.01 radius. float.Parse throws on text
                 // that is not a number.
-                _defaultRadius = float.Parse(r);
+                _defaultRadius = float.Parse(r, System.Globalization.CultureInfo.InvariantCulture);
             }
             return Apply(scene);
         }

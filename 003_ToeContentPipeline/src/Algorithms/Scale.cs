@@ -42,9 +42,9 @@ namespace Toe.ContentPipeline.Algorithms
 
         private IScene ParseScale(string arg, IScene scene)
         {
-            // Parsed with the current culture; text that is not a number throws before the scene
-            // is touched.
-            _scale = float.Parse(arg);
+            // Parsed with the invariant culture, so a decimal point reads the same on every
+            // machine; text that is not a number throws before the scene is touched.
+            _scale = float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture);
             return Apply(scene);
         }
 
