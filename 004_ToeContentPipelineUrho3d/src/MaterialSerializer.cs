@@ -52,7 +52,7 @@ namespace Toe.ContentPipeline.Urho3d
 			// MatSpecColor a second time.
 			if (System.Math.Abs(material.Effect.Shininess) < float.Epsilon)
 			{
-				element.Add(new XElement("shadertime",
+				element.Add(new XElement("shader",
 					new XAttribute("name", "PSMaterial"),
 					new XAttribute("vs", "Diff"),
 					new XAttribute("ps", "NoSpec")));

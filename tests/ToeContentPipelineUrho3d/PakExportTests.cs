@@ -239,6 +239,13 @@ namespace GamesGraphicsMedia.Tests.ToeContentPipelineUrho3d
 			Assert.Contains("MatDiffColor=1 1 1 1", parameters);
 			Assert.Contains("MatSpecColor=0.5 0.25 0 1", parameters);
 			Assert.Contains("MatEmissiveColor=0 0 0 1", parameters);
+			Assert.Null(xml.Element("shader"));
+
+			// Without shininess the material names the no-specular shader.
+			var scene = BuildScene(VertexSourceType.Triangles);
+			((Effect)scene.Materials[0].Effect).Shininess = 0;
+			xml = XElement.Parse(Encoding.UTF8.GetString(PakEntry(scene, "Materials/paint.xml")));
+			Assert.Equal("NoSpec", (string)xml.Element("shader").Attribute("ps"));
 		}
 
 		[Fact]
@@ -255,13 +262,15 @@ namespace GamesGraphicsMedia.Tests.ToeContentPipelineUrho3d
 		{
 			var scene = BuildScene(VertexSourceType.Triangles);
 			scene.Materials.Insert(0, new Material { Name = "unused", Effect = scene.Materials[0].Effect });
+			// A second bound material has no submesh of its own, so it is not referenced.
+			scene.Nodes[0].Nodes[0].Meshes[0].BindMaterial.Materials.Add(scene.Materials[0]);
 			var entry = PakEntry(scene, "Scenes/scene.bin");
 
 			// After the name: guid, zero, sized position, rotation and scale, and a zero; then the
-			// model's type, geometry reference, material count and material references.
+			// model's type, geometry reference, material count, material references and a zero.
 			var reader = new BinaryReader(new MemoryStream(entry));
 			reader.BaseStream.Position = Encoding.UTF8.GetString(entry).IndexOf("Body\0") + 5 + 76;
-			Assert.Equal(new[] { 1, 1, 1, 2 }, new[] { reader.ReadInt32(), reader.ReadInt32(), reader.ReadInt32(), reader.ReadInt32() });
+			Assert.Equal(new[] { 1, 1, 1, 2, 0 }, new[] { reader.ReadInt32(), reader.ReadInt32(), reader.ReadInt32(), reader.ReadInt32(), reader.ReadInt32() });
 		}
 
 		[Fact]

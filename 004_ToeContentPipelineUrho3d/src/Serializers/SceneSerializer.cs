@@ -147,11 +147,11 @@ namespace Toe.ContentPipeline.Urho3d.Serializers
 									? nodes.Count()
 									: 0);
 				writer.Write((UInt32)count);
-				// Writes ids counting down from id - 1; these are not the ids the children
-				// receive, since children are numbered after this one.
+				// Writes ids counting up from id + 1, the ids the descendants receive, since they
+				// are numbered after this one.
 				for (int i = 0; i < count; i++)
 				{
-					writer.Write(id - i - 1);
+					writer.Write((UInt32)(id + i + 1));
 				}
 			}
 			if (element.Nodes.Count == 0)
@@ -164,11 +164,11 @@ namespace Toe.ContentPipeline.Urho3d.Serializers
 				}
 				else
 				{
-					// The count is the smaller of the two material counts, but the loop writes one
-					// index for every owner material: its one-based position in scene.Materials.
+					// The count is the smaller of the two material counts, and the loop writes one
+					// index for each of those materials: its one-based position in scene.Materials.
 					var materials = mdlgeom.BindMaterial?.Materials ?? new List<IMaterial>();
 					writer.Write((UInt32)System.Math.Min(geometry.Submeshes.Count, materials.Count));
-					foreach (var srcMat in materials)
+					foreach (var srcMat in materials.Take(geometry.Submeshes.Count))
 					{
 						writer.Write(scene.Materials.IndexOf(srcMat) + 1);
 					}
