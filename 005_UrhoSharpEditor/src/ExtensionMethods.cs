@@ -46,7 +46,7 @@ namespace UrhoSharpEditor
             var chars = new List<byte>(16);
             while (true)
             {
-                var value = reader.Read();
+                var value = reader.BaseStream.ReadByte();
                 // End of stream acts like a terminator, so a truncated string yields what was read
                 // so far.
                 if (value < 0 || value == '\0')

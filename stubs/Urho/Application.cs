@@ -4,13 +4,13 @@
 // Host hooks (stand-in only; the Android surface, examples/DemoHost, the editor and the tests use them):
 //   Application.Launch()             makes the application current (HasCurrent), calls Start(), raises Started.
 //   Application.RunFrame(timeStep)   one frame: runs the actions queued by InvokeOnMain, calls OnUpdate(timeStep),
-//                                    raises Update, then ends the input frame (presses and mouse movement cleared).
+//                                    raises Update, then ends the input frame (mouse movement cleared).
 //   Application.Run()                Launch(), then frames until Exit() was called; returns 0 (at once when the
 //                                    options name an ExternalWindow: the frames then run on a thread of their own).
 //   Application.IsClosed             true once Exit() or Dispose() was called; RunFrame does nothing then.
 //   Gui.Button.Press()               a tap: fires Pressed when the button is enabled and not disposed.
 //   Input.RaiseMouseButtonDown/RaiseMouseMoved/RaiseTouchBegin/RaiseTouchMove raise the input events at a position;
-//   Input.SetKeyDown/SetMouseButtonDown set the state read by GetKeyDown/GetMouseButtonPress.
+//   Input.SetKeyDown/SetMouseButtonDown set the state read by GetKeyDown/GetMouseButtonDown.
 // Static: Application.Current/HasCurrent (the application launched last, cleared by its Exit) and the events
 // Started and UnhandledException, as in the engine. All other state belongs to each application.
 namespace Urho

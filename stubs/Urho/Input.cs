@@ -53,7 +53,7 @@ namespace Urho
     {
         readonly HashSet<Key> keysDown = new HashSet<Key>();
         readonly Dictionary<int, IntVector2> touches = new Dictionary<int, IntVector2>();
-        MouseButton buttonsDown, buttonsPressed;
+        MouseButton buttonsDown;
 
         public event Action<MouseButtonDownEventArgs> MouseButtonDown;
         public event Action<MouseMovedEventArgs> MouseMoved;
@@ -71,9 +71,6 @@ namespace Urho
 
         public bool GetMouseButtonDown(MouseButton button) => (buttonsDown & button) != 0;
 
-        /// <summary>True in the frame the button went down.</summary>
-        public bool GetMouseButtonPress(MouseButton button) => (buttonsPressed & button) != 0;
-
         public void SetKeyDown(Key key, bool down)
         {
             if (down)
@@ -85,10 +82,7 @@ namespace Urho
         public void SetMouseButtonDown(MouseButton button, bool down)
         {
             if (down)
-            {
-                buttonsPressed |= button & ~buttonsDown;
                 buttonsDown |= button;
-            }
             else
                 buttonsDown &= ~button;
         }
@@ -123,7 +117,6 @@ namespace Urho
 
         internal void EndFrame()
         {
-            buttonsPressed = MouseButton.None;
             MouseMove = new IntVector2();
         }
     }

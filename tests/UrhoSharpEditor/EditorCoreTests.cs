@@ -18,7 +18,8 @@ namespace GamesGraphicsMedia.Tests.UrhoSharpEditor
 
         public void Dispose()
         {
-            Directory.Delete(_folder, true);
+            if (Directory.Exists(_folder))
+                Directory.Delete(_folder, true);
         }
 
         [Fact]
@@ -114,6 +115,31 @@ namespace GamesGraphicsMedia.Tests.UrhoSharpEditor
                 agent.Exit();
             }
             await running;
+        }
+
+        [Fact]
+        public void DraggingWithTheLeftButtonHeldTurnsTheCameraOnEveryFrame()
+        {
+            var application = new EditorApplication(new ApplicationOptions(new ProjectDocument(_folder).DataFolder));
+            application.Launch();
+            var camera = application.Renderer.GetViewport(0).Camera.Node;
+
+            application.Input.RaiseMouseButtonDown(MouseButton.Left, 0, 0);
+            application.Input.RaiseMouseMoved(50, 0);
+            application.RunFrame(0.02f);
+            application.Input.RaiseMouseMoved(100, 0);
+            application.RunFrame(0.02f);
+            application.Exit();
+
+            Assert.Equal(new Quaternion(0, 10, 0).Y, camera.Rotation.Y, 4);
+        }
+
+        [Fact]
+        public void PakEntryNamesReadAsUtf8()
+        {
+            var reader = new BinaryReader(new MemoryStream(System.Text.Encoding.UTF8.GetBytes("Textures/Größe.png\0next")));
+
+            Assert.Equal("Textures/Größe.png", global::UrhoSharpEditor.ExtensionMethods.ReadStringSZ(reader));
         }
 
         private static async Task<T> Until<T>(Func<T> value) where T : class

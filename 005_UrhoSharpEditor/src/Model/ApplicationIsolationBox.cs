@@ -26,6 +26,7 @@ namespace UrhoSharpEditor.Model
 
         public void Dispose()
         {
+            Unload();
         }
 
 
@@ -102,26 +103,41 @@ namespace UrhoSharpEditor.Model
 
         public void LaunchBox(string binaryFileName, IntPtr windowsFormsHost)
         {
-            semaphoreSlim.WaitAsync();
+            semaphoreSlim.Wait();
+            try
+            {
+                Thread.Sleep(100);
 
-            Task.Delay(100);
-
-            // Each launch creates another domain and replaces the reference to the previous one.
-            _domain = AppDomain.CreateDomain("temp");
-            // The editor's own assembly is loaded into the new domain by name, so the Agent type
-            // there matches the one cast to here.
-            var assembly = _domain.Load(GetType().Assembly.GetName());
-            _agent = (Agent)assembly.CreateInstance(typeof(Agent).FullName);
+                // Each launch creates another domain in place of the previous one, which is unloaded.
+                Unload();
+                _domain = AppDomain.CreateDomain("temp");
+                // The Agent is created in the new domain from the editor's own assembly, loaded there
+                // by name, and only its proxy comes back here.
+                _agent = (Agent)_domain.CreateInstanceAndUnwrap(GetType().Assembly.FullName, typeof(Agent).FullName);
 
 
-            _agent.ExternalWindow = windowsFormsHost;
-            _agent.AssetFolder = _project.DataFolder;
+                _agent.ExternalWindow = windowsFormsHost;
+                _agent.AssetFolder = _project.DataFolder;
 
-            // This call runs on the calling thread, which is the UI dispatcher when called from
-            // SceneViewModel.
-            _agent.LaunchApplication();
+                // This call runs on the calling thread, which is the UI dispatcher when called from
+                // SceneViewModel.
+                _agent.LaunchApplication();
+            }
+            finally
+            {
+                semaphoreSlim.Release();
+            }
+        }
 
-            semaphoreSlim.Release();
+        private void Unload()
+        {
+            if (_domain != null)
+            {
+                _agent?.Exit();
+                AppDomain.Unload(_domain);
+                _domain = null;
+                _agent = null;
+            }
         }
     }
 }

@@ -34,7 +34,7 @@ namespace UrhoSharpEditor.Model
         {
             if (UI.FocusElement != null)
                 return;
-            if (Input.GetMouseButtonPress(MouseButton.Left))
+            if (Input.GetMouseButtonDown(MouseButton.Left))
             {
                 IntVector2 mouseMove = Input.MouseMove;
                 // Mouse movement turns the view at 0.1 degrees per pixel, and only while the left

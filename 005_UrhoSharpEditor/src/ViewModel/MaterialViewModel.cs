@@ -76,6 +76,8 @@ namespace UrhoSharpEditor.ViewModel
 				LimitFps = true
 			};
 
+			// A new handle replaces the application, so the one on the old handle is stopped.
+			_application?.Exit();
 			_application = new MaterialEditorApplication(options)
 			{
 				MateralName = MaterialName,
@@ -109,10 +111,14 @@ namespace UrhoSharpEditor.ViewModel
 				set
 				{
 					// Reloads only on a real change. A missing model leaves the node without a
-					// model and without a material.
+					// model and without a material. Before Start the name is only kept.
 					if (_modelName != value)
 					{
 						_modelName = value;
+						if (StaticModel == null)
+						{
+							return;
+						}
 						StaticModel.Model = ResourceCache.GetModel(_modelName, false);
 						if (StaticModel.Model != null)
 						{
@@ -146,10 +152,13 @@ namespace UrhoSharpEditor.ViewModel
 
 				ModelNode = Scene.CreateChild("Model");
 				StaticModel = ModelNode.CreateComponent<StaticModel>();
-				// With no models found, the node stays empty.
+				// With no models found, the node stays empty. A model chosen before Start is shown
+				// in place of the first one.
 				if (Models.Count > 0)
 				{
-					ModelName = Models.First();
+					var modelName = _modelName ?? Models.First();
+					_modelName = null;
+					ModelName = modelName;
 				}
 				CameraNode = new Node();
 				var camera = CameraNode.CreateComponent<Camera>();

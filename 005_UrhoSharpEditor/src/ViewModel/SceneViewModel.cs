@@ -112,7 +112,7 @@ namespace UrhoSharpEditor.ViewModel
 
         /// <summary>
         /// Runs as a continuation of the compile task, off the UI thread. task.Result rethrows a
-        /// compilation failure, which is shown in a message box.
+        /// compilation failure, which is shown in a message box on the UI thread.
         /// </summary>
         private void HandleCompilationResult(Task<string> task)
         {
@@ -128,7 +128,7 @@ namespace UrhoSharpEditor.ViewModel
             }
             catch (Exception e)
             {
-                MessageBox.Show(e.ToString(), e.Message, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                _context.Dispatcher.Invoke(() => MessageBox.Show(e.ToString(), e.Message, MessageBoxButtons.OK, MessageBoxIcon.Error));
             }
         }
         private void CodeChange(object sender, FileSystemEventArgs e)

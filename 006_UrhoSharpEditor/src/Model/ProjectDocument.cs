@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
-using System.Web;
 using Newtonsoft.Json;
 
 namespace UrhoSharpEditor.Model
@@ -165,7 +164,7 @@ namespace UrhoSharpEditor.Model
 				if (builder.Length != 0) {
 					builder.Append (Path.DirectorySeparatorChar);
 				}
-				builder.Append (HttpUtility.UrlDecode (part));
+				builder.Append (Uri.UnescapeDataString (part));
 			}
 			return builder.ToString();
 		}
