@@ -280,7 +280,8 @@ namespace Toe.ContentPipeline.Algorithms
 
         Vector3i GetIndex(Vector3 v, Vector3 min, Vector3 size)
         {
-            return new Vector3i((int)System.Math.Floor((v.X - min.X) / size.X), (int)System.Math.Floor((v.Y - min.Y) / size.Y), (int)System.Math.Floor((v.Z - min.Z) / size.Z));
+            // A flat axis has cells of no size, so every point on it lies in cell 0.
+            return new Vector3i(size.X > 0 ? (int)System.Math.Floor((v.X - min.X) / size.X) : 0, size.Y > 0 ? (int)System.Math.Floor((v.Y - min.Y) / size.Y) : 0, size.Z > 0 ? (int)System.Math.Floor((v.Z - min.Z) / size.Z) : 0);
         }
 
         Vector3i GetArraySize(Vector3 size, float sideSize)
