@@ -3,7 +3,6 @@ namespace UrhoSharpEditor.Model
     using System;
     using System.Reflection;
     using System.Threading;
-    using System.Threading.Tasks;
     
 
     /// <summary>
