@@ -50,35 +50,34 @@ namespace Org.Libsdl.App
             return cb_handleMotionEvent_Landroid_view_MotionEvent_;
         }
 
-        static bool n_HandleMotionEvent_Landroid_view_MotionEvent_ (IntPtr jnienv, IntPtr native__this, IntPtr native_p0)
+        static bool n_HandleMotionEvent_Landroid_view_MotionEvent_ (IntPtr jnienv, IntPtr native__this, IntPtr native_motionEvent)
         {
             // DoNotTransfer leaves both references owned by the Java caller.
             global::Org.Libsdl.App.SDLJoystickHandler __this = global::Java.Lang.Object.GetObject<global::Org.Libsdl.App.SDLJoystickHandler> (jnienv, native__this, JniHandleOwnership.DoNotTransfer);
-            global::Android.Views.MotionEvent p0 = global::Java.Lang.Object.GetObject<global::Android.Views.MotionEvent> (native_p0, JniHandleOwnership.DoNotTransfer);
-            bool __ret = __this.HandleMotionEvent (p0);
-            return __ret;
+            global::Android.Views.MotionEvent motionEvent = global::Java.Lang.Object.GetObject<global::Android.Views.MotionEvent> (native_motionEvent, JniHandleOwnership.DoNotTransfer);
+            return __this.HandleMotionEvent (motionEvent);
         }
 
         /// <summary>
         /// The JNI signature must match the Java method exactly, or GetMethodID fails.
         /// </summary>
         [global::Android.Runtime.RegisterAttribute ("handleMotionEvent", "(Landroid/view/MotionEvent;)Z", "GetHandleMotionEvent_Landroid_view_MotionEvent_Handler")]
-        public unsafe virtual bool HandleMotionEvent (global::Android.Views.MotionEvent p0)
+        public unsafe virtual bool HandleMotionEvent (global::Android.Views.MotionEvent motionEvent)
         {
             if (id_handleMotionEvent_Landroid_view_MotionEvent_ == IntPtr.Zero)
                 id_handleMotionEvent_Landroid_view_MotionEvent_ = JNIEnv.GetMethodID (class_ref, "handleMotionEvent", "(Landroid/view/MotionEvent;)Z");
             JValue* __args = stackalloc JValue [1];
-            __args [0] = new JValue (p0);
+            __args [0] = new JValue (motionEvent);
             bool __ret;
             // A C# subclass gets a nonvirtual call to the Java implementation, so calling base
             // from an override does not dispatch back into that override.
-            if (((object) this).GetType () == ThresholdType)
-                __ret = JNIEnv.CallBooleanMethod  (((global::Java.Lang.Object) this).Handle, id_handleMotionEvent_Landroid_view_MotionEvent_, __args);
+            if (GetType () == ThresholdType)
+                __ret = JNIEnv.CallBooleanMethod  (Handle, id_handleMotionEvent_Landroid_view_MotionEvent_, __args);
             else
-                __ret = JNIEnv.CallNonvirtualBooleanMethod  (((global::Java.Lang.Object) this).Handle, ThresholdClass, JNIEnv.GetMethodID (ThresholdClass, "handleMotionEvent", "(Landroid/view/MotionEvent;)Z"), __args);
-            // The argument array holds only p0's handle, so p0 must stay reachable until the Java
+                __ret = JNIEnv.CallNonvirtualBooleanMethod  (Handle, ThresholdClass, JNIEnv.GetMethodID (ThresholdClass, "handleMotionEvent", "(Landroid/view/MotionEvent;)Z"), __args);
+            // The argument array holds only motionEvent's handle, so motionEvent must stay reachable until the Java
             // call returns.
-            global::System.GC.KeepAlive (p0);
+            global::System.GC.KeepAlive (motionEvent);
             return __ret;
         }
 
@@ -103,10 +102,10 @@ namespace Org.Libsdl.App
         {
             if (id_pollInputDevices == IntPtr.Zero)
                 id_pollInputDevices = JNIEnv.GetMethodID (class_ref, "pollInputDevices", "()V");
-            if (((object) this).GetType () == ThresholdType)
-                JNIEnv.CallVoidMethod  (((global::Java.Lang.Object) this).Handle, id_pollInputDevices);
+            if (GetType () == ThresholdType)
+                JNIEnv.CallVoidMethod  (Handle, id_pollInputDevices);
             else
-                JNIEnv.CallNonvirtualVoidMethod  (((global::Java.Lang.Object) this).Handle, ThresholdClass, JNIEnv.GetMethodID (ThresholdClass, "pollInputDevices", "()V"));
+                JNIEnv.CallNonvirtualVoidMethod  (Handle, ThresholdClass, JNIEnv.GetMethodID (ThresholdClass, "pollInputDevices", "()V"));
         }
     }
 }
