@@ -67,10 +67,10 @@ namespace MetalStreamDemo.Droid
 
             // Exceptions in the engine are logged and marked handled so that they don't bring the
             // process down.
-            Urho.Application.UnhandledException += (s1, e1) =>
+            Urho.Application.UnhandledException += (sender, e) =>
             {
-                Console.WriteLine(e1.Exception.ToString());
-                e1.Handled = true;
+                Console.WriteLine(e.Exception.ToString());
+                e.Handled = true;
             };
 
         }
@@ -196,11 +196,11 @@ namespace MetalStreamDemo.Droid
         {
             // This is the time since the last recorded press. A first press measures from when the
             // activity was created.
-            int sd = (int)(DateTime.Now - mLastBackButtonPressingTime).TotalMilliseconds;
+            int sinceLastPressMs = (int)(DateTime.Now - mLastBackButtonPressingTime).TotalMilliseconds;
 
             // A second press 100 to 800 ms after the first quits. Presses within 100 ms are
             // treated as repeats and don't count.
-            if ((sd > 100) && (sd < 800))
+            if ((sinceLastPressMs > 100) && (sinceLastPressMs < 800))
             {
                 quit();
             }
@@ -210,7 +210,7 @@ namespace MetalStreamDemo.Droid
                 mLastBackButtonPressingTime = DateTime.Now;
                 // A repeat under 100 ms still resets the timer but shows no toast. Any slower
                 // press shows the exit hint.
-                if (sd > 100)
+                if (sinceLastPressMs > 100)
                 {
                     mUrhoAppDynGeom?.makeExitToastAsync();
                 }
