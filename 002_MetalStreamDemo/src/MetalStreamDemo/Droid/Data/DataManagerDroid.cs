@@ -68,8 +68,7 @@ namespace MetalStreamDemo.Droid.Data
                 cursor.MoveToFirst ();
                 // Index 2 is the value column in the projection above; reordering the columns
                 // needs a matching change here.
-                String res = cursor.GetString (2);
-                return res;
+                return cursor.GetString (2);
             } catch (System.Exception e) {
                 Log.Write (LogLevel.Error, "SQLite database exception occured: " + e.Message);
                 throw;
