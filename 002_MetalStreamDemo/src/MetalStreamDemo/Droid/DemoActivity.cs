@@ -270,9 +270,9 @@ namespace MetalStreamDemo.Droid
     {
         private Activity mActivity = null;
 
-        public DroidGoToShop(Activity a)
+        public DroidGoToShop(Activity activity)
         {
-            mActivity = a;
+            mActivity = activity;
         }
 
         public override void go()
@@ -288,9 +288,9 @@ namespace MetalStreamDemo.Droid
     {
         private DemoActivity mDemoActivity = null;
 
-        public DroidFileSaver(DemoActivity da)
+        public DroidFileSaver(DemoActivity demoActivity)
         {
-            mDemoActivity = da;
+            mDemoActivity = demoActivity;
         }
 
         public override void saveString(string fileName, string str)
