@@ -130,9 +130,6 @@ public abstract class DataManager
 	private List <FluidParams> mBuiltInFluidParams;
 	void setBuiltInFluidParams()
     {
-		// Writing through this local is the same as assigning to the field directly.
-		DataManager d = this;
-
 		List <FluidParams> fp = new List<FluidParams>();
 		// Names hold an English and a Polish text split by '|'. The Polish half may contain a line
 		// break or leading spaces. The ids are negative and have gaps (-1, -3, -4, -7). Each id
@@ -189,7 +186,7 @@ public abstract class DataManager
 			fldPar_ColorIntensity = 1.05f,
 			fldPar_Algorithm = (int)Algorithm.MoreTurbelentFlow,
 		});
-		d.mBuiltInFluidParams = fp;
+		mBuiltInFluidParams = fp;
 	}
 	private List <Design> mBuiltInDesigns;
 	/// <summary>
@@ -199,8 +196,6 @@ public abstract class DataManager
 	/// </summary>
 	void setBuiltInDesigns()
     {
-		DataManager d = this;
-
 		List <Design> res = new List<Design>();
 		res.Add(new Design_impl
 		{
@@ -397,7 +392,7 @@ public abstract class DataManager
 		});
 		// Both built-in lists must be assigned before any lookup. The constructor runs these setup
 		// calls first so the lookups never see a null list.
-		d.mBuiltInDesigns = res;
+		mBuiltInDesigns = res;
 	}
 
 	/// <summary>
