@@ -249,9 +249,9 @@ namespace MetalStreamDemo {
         /// </summary>
         void disposeAllChildElements(UIElement el) {
             while (el.Children.Count > 0) {
-                UIElement tmpEl = el.Children[0];
-                disposeAllChildElements(tmpEl);
-                el.RemoveChild(tmpEl);  // child deletes it's childs
+                UIElement child = el.Children[0];
+                disposeAllChildElements(child);
+                el.RemoveChild(child);  // child deletes it's childs
             }
         }
 
@@ -392,11 +392,11 @@ namespace MetalStreamDemo {
             button.SetStyleAuto();
             button.SetFixedWidth(width);
 
-            Text text1 = new Text();
-            button.AddChild(text1);
-            text1.SetFont(font, FONT_SIZE);
-            text1.SetAlignment(HorizontalAlignment.Center, VerticalAlignment.Center);
-            text1.Value = text;
+            Text textEl = new Text();
+            button.AddChild(textEl);
+            textEl.SetFont(font, FONT_SIZE);
+            textEl.SetAlignment(HorizontalAlignment.Center, VerticalAlignment.Center);
+            textEl.Value = text;
 
             return button;
         }
@@ -494,8 +494,8 @@ namespace MetalStreamDemo {
             };
             // The label Text was added as the first child by createButton, so index 0 is that
             // label.
-            Text mRestartButtonText = (Text) mRestartButton.Children[0];
-            mRestartButtonText.SetFontSize(FONT_SIZE * 2);
+            Text restartButtonText = (Text) mRestartButton.Children[0];
+            restartButtonText.SetFontSize(FONT_SIZE * 2);
 
             awayView = 0;
             activeMenu = MenuId.Start;
@@ -745,8 +745,8 @@ environment" : @"Następne
             mInfoButton.Pressed += args => {
                 openInfo();
             };
-            Text mInfoButtonText = (Text) mInfoButton.Children[0];
-            mInfoButtonText.SetFontSize(FONT_SIZE * 3);
+            Text infoButtonText = (Text) mInfoButton.Children[0];
+            infoButtonText.SetFontSize(FONT_SIZE * 3);
         }
 
         void hideInfoButton() {
@@ -882,10 +882,10 @@ environment" : @"Następne
             fluidBuiltinsEtcListElement.LayoutMode  = LayoutMode.Vertical;
             fluidBuiltinsEtcScrollView.ContentElement = fluidBuiltinsEtcListElement;
 
-            IEnumerable<Data.Pair<int, string>> listItems1 = mDataManager.getAllFluidParams(presets);
+            IEnumerable<Data.Pair<int, string>> fluidParamsItems = mDataManager.getAllFluidParams(presets);
 
-            int numberOfFoundItems = 0;
-            foreach (Data.Pair<int, string> pair in listItems1) {
+            int numberOfFoundFluidParams = 0;
+            foreach (Data.Pair<int, string> pair in fluidParamsItems) {
                 int width = convertX(4) + fluidBuiltinsEtcScrollView.VerticalScrollBar.Width;
                 Button button = createButton(presets ? selectLang(pair.second) : pair.second, MAX_MENU_WIDTH - width, false);
                 button.SetFixedHeight(mMainContainer.Height / 10);
@@ -897,11 +897,11 @@ environment" : @"Następne
                     mDesignManager.loadFluidParams(fluidId);
                 });
                 fluidBuiltinsEtcListElement.AddChild(button);
-                numberOfFoundItems++;
+                numberOfFoundFluidParams++;
             }
             // An empty list gets a fixed-height placeholder message instead, so the scroll view
             // does not collapse.
-            if (numberOfFoundItems == 0) {
+            if (numberOfFoundFluidParams == 0) {
                 fluidBuiltinsEtcListElement.SetFixedHeight(mMainContainer.Height / 3);
                 Text text = new Text();
                 fluidBuiltinsEtcListElement.AddChild(text);
@@ -934,10 +934,10 @@ environment" : @"Następne
             layoutsListElement.LayoutMode = LayoutMode.Vertical;
             layoutsScrollView.ContentElement = layoutsListElement;
 
-            IEnumerable<Pair<int, string>> listItems2 = mDataManager.getAllDesigns(presets);
+            IEnumerable<Pair<int, string>> designItems = mDataManager.getAllDesigns(presets);
 
-            int numberOfFoundItems2 = 0;
-            foreach (Data.Pair<int, string> pair in listItems2) {
+            int numberOfFoundDesigns = 0;
+            foreach (Data.Pair<int, string> pair in designItems) {
                 int width = convertX(4) + layoutsScrollView.VerticalScrollBar.Width;
                 Button button = createButton(presets ? selectLang(pair.second) : pair.second, MAX_MENU_WIDTH - width, false);
                 button.SetFixedHeight(mMainContainer.Height / 10);
@@ -949,9 +949,9 @@ environment" : @"Następne
                     mDesignManager.loadDesign(scenarioId);
                 });
                 layoutsListElement.AddChild(button);
-                numberOfFoundItems2++;
+                numberOfFoundDesigns++;
             }
-            if (numberOfFoundItems2 == 0) {
+            if (numberOfFoundDesigns == 0) {
                 layoutsListElement.SetFixedHeight(mMainContainer.Height / 3);
                 Text text = new Text();
                 layoutsListElement.AddChild(text);
@@ -1099,11 +1099,11 @@ environment" : @"Następne
             yesButton.SetPosition((mWindow.Width - 2 * yesButton.Width) / 3, -buttonsYOffset);
             yesButton.Opacity = (float) 1.0;
 
-            Text closeTextButtonText = new Text();
-            yesButton.AddChild(closeTextButtonText);
-            closeTextButtonText.Value = strYes;
-            closeTextButtonText.SetFont(font, FONT_SIZE);
-            closeTextButtonText.SetAlignment(HorizontalAlignment.Center, VerticalAlignment.Center);
+            Text yesTextButtonText = new Text();
+            yesButton.AddChild(yesTextButtonText);
+            yesTextButtonText.Value = strYes;
+            yesTextButtonText.SetFont(font, FONT_SIZE);
+            yesTextButtonText.SetAlignment(HorizontalAlignment.Center, VerticalAlignment.Center);
 
             yesButton.SubscribeToPressed(e => {
                 setModal(mWindow, false);
