@@ -287,7 +287,7 @@ namespace MetalStreamDemo
 		{
 			// True is sent as -1.0f and false as 0.0f; the getters treat any non-zero value as on,
 			// so a native side that stores 1.0f still reads back as true.
-			c_setGeneralParameter((int)genPar, on ? -(1.0f) : 0f);
+			c_setGeneralParameter((int)genPar, on ? -1.0f : 0f);
 		}
 		// engine:
 		public float getEngineParameter(EngineParam engPar)
@@ -312,7 +312,7 @@ namespace MetalStreamDemo
 		{
 			// Uses the same encoding as the general switch: -1.0f for on, 0.0f for off. Keep both
 			// setters in step with the != 0.0f test in their getters.
-			c_setEngineParameter((int)engPar, on ? -(1.0f) : 0f);
+			c_setEngineParameter((int)engPar, on ? -1.0f : 0f);
 		}
 		// design --
 		public void  setDesignMode(bool  designMode)
