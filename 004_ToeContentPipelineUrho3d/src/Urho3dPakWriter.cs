@@ -15,7 +15,7 @@ namespace Toe.ContentPipeline.Urho3d
 		{
 			using (var writer = new BinaryWriter(fileStream))
 			{
-				var serializers = GetSerizaliers(scene, fileName).ToList();
+				var serializers = GetSerializers(scene, fileName).ToList();
 				// Offsets in the directory are relative to this position, so the package may start
 				// partway into the stream.
 				var firstPos = fileStream.Position;
@@ -75,7 +75,7 @@ namespace Toe.ContentPipeline.Urho3d
 		/// The order fixes the directory order: geometries, embedded images only, materials, then
 		/// one scene entry.
 		/// </summary>
-		private IEnumerable<IPakResourceSerializer> GetSerizaliers(IScene scene, string fileName)
+		private IEnumerable<IPakResourceSerializer> GetSerializers(IScene scene, string fileName)
 		{
 			foreach (var geometry in scene.Geometries)
 			{
