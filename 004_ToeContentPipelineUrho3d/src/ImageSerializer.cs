@@ -24,7 +24,7 @@ namespace Toe.ContentPipeline.Urho3d
 
 		/// <summary>
 		/// This name has to match the "Textures/" path that MaterialSerializer builds from
-		/// material.Texture.
+		/// material.Effect.Diffuse.
 		/// </summary>
 		public string Name => $"Textures/{image.RelativePath}";
 	}
