@@ -31,17 +31,17 @@ namespace Toe.ContentPipeline.Urho3d.Serializers
 			writer.Write((uint)0x01000000);
 			// Pairs every node that has no children with each element that references it. A node
 			// referenced by two elements is written twice.
-			var i =
+			var leafElements =
 				from node in scene.Nodes.SelectMany(GetNodesDepthFirst)
 				where node.Nodes.Count == 0
 				from element in GetElements(node)
 				select new { node, element };
 			// Counting runs the query once, and the foreach below runs it again, so both passes
 			// must give the same result.
-			uint count = (uint)i.Count();
+			uint count = (uint)leafElements.Count();
 			writer.Write((UInt32)count);
 			uint index = 0U;
-			foreach (var t in i)
+			foreach (var t in leafElements)
 			{
 
 				WriteNode(t.node, t.element, writer, ref index);
@@ -59,45 +59,45 @@ namespace Toe.ContentPipeline.Urho3d.Serializers
 			writer.Write((UInt32)0);
 		}
 
-		private void WriteNode(INode element, object sceneElement, BinaryWriter writer, ref uint index)
+		private void WriteNode(INode node, object sceneElement, BinaryWriter writer, ref uint index)
 		{
 			// Ids are assigned in pre-order starting at 1, shared across the whole scene through
 			// the ref counter.
 			uint id = ++index;
 			writer.Write((UInt32)id);
 			// A null name is written as a zero uint instead of a terminated string.
-			if (element.Name == null)
+			if (node.Name == null)
 			{
 				writer.Write((UInt32)0);
 			}
 			else
 			{
-				writer.WriteStringSZ(element.Name);
+				writer.WriteStringSZ(node.Name);
 			}
 			// A fresh GUID is written for each node, so output differs between runs.
 			writer.Write(Guid.NewGuid().ToByteArray());
 			writer.Write((Int32)0);
 			// Each value is preceded by its byte size: 12 for Vector3, 16 for Vector4.
 			writer.Write((UInt32)12);
-			writer.Write((Vector3)element.Position);
+			writer.Write((Vector3)node.Position);
 			writer.Write((UInt32)16);
-			writer.Write((Toe.Vector4)element.Rotation);
+			writer.Write((Toe.Vector4)node.Rotation);
 			writer.Write((UInt32)12);
-			writer.Write((Vector3)element.Scale);
+			writer.Write((Vector3)node.Scale);
 			writer.Write((UInt32)0);
-			if (element.Nodes.Count == 0)
+			if (node.Nodes.Count == 0)
 			{
 				switch (sceneElement)
 				{
 					case MeshReference meshReference:
 						writer.Write((UInt32)1);
-						var find1 = scene.Geometries.Select((g, i) => new
+						var indexedGeometry = scene.Geometries.Select((g, i) => new
 							{
 								g,
 								i
 							})
 							.FirstOrDefault(a => a.g == meshReference.Mesh);
-						if (find1 == null)
+						if (indexedGeometry == null)
 						{
 							writer.Write((UInt32)0);
 						}
@@ -105,7 +105,7 @@ namespace Toe.ContentPipeline.Urho3d.Serializers
 						{
 							// The geometry reference is the one-based position in
 							// scene.Geometries, matching the directory order; 0 means not found.
-							writer.Write(find1.i + 1);
+							writer.Write(indexedGeometry.i + 1);
 						}
 						break;
 					case CameraReference cameraReference:
@@ -140,8 +140,8 @@ namespace Toe.ContentPipeline.Urho3d.Serializers
 			else
 			{
 				writer.Write((UInt32)0);
-				var nodes = element.Nodes.Count != 0
-							? element.Nodes.SelectMany(GetNodesDepthFirst)
+				var nodes = node.Nodes.Count != 0
+							? node.Nodes.SelectMany(GetNodesDepthFirst)
 							: null;
 				var count = (UInt32)(nodes != null
 									? nodes.Count()
@@ -154,10 +154,10 @@ namespace Toe.ContentPipeline.Urho3d.Serializers
 					writer.Write((UInt32)(id + i + 1));
 				}
 			}
-			if (element.Nodes.Count == 0)
+			if (node.Nodes.Count == 0)
 			{
-				var mdlgeom = sceneElement as MeshReference;
-				var geometry = mdlgeom?.Mesh;
+				var meshReference = sceneElement as MeshReference;
+				var geometry = meshReference?.Mesh;
 				if (geometry == null)
 				{
 					writer.Write((UInt32)0);
@@ -166,7 +166,7 @@ namespace Toe.ContentPipeline.Urho3d.Serializers
 				{
 					// The count is the smaller of the two material counts, and the loop writes one
 					// index for each of those materials: its one-based position in scene.Materials.
-					var materials = mdlgeom.BindMaterial?.Materials ?? new List<IMaterial>();
+					var materials = meshReference.BindMaterial?.Materials ?? new List<IMaterial>();
 					writer.Write((UInt32)System.Math.Min(geometry.Submeshes.Count, materials.Count));
 					foreach (var srcMat in materials.Take(geometry.Submeshes.Count))
 					{
@@ -180,9 +180,9 @@ namespace Toe.ContentPipeline.Urho3d.Serializers
 				writer.Write((UInt32)0);
 				writer.Write((UInt32)0);
 			}
-			if (element.Nodes.Count != 0)
+			if (node.Nodes.Count != 0)
 			{
-				foreach (var child in element.Nodes)
+				foreach (var child in node.Nodes)
 				{
 					// A child without a referencing scene element is skipped, so it gets no id.
 					var sceneChild = GetElements(child).FirstOrDefault();
