@@ -23,10 +23,10 @@ namespace Toe.ContentPipeline.Urho3d.Serializers
 		public void Write(BinaryWriter writer)
 		{
 			writer.Write(1852403246U);
-			writer.Write((Int32)1);
-			writer.Write((Int32)1);
-			writer.Write((Int32)1);
-			writer.Write((Int32)1);
+			writer.Write(1);
+			writer.Write(1);
+			writer.Write(1);
+			writer.Write(1);
 			writer.Write((UInt32)0);
 			writer.Write((uint)0x01000000);
 			// Pairs every node that has no children with each element that references it. A node
@@ -39,7 +39,7 @@ namespace Toe.ContentPipeline.Urho3d.Serializers
 			// Counting runs the query once, and the foreach below runs it again, so both passes
 			// must give the same result.
 			uint count = (uint)leafElements.Count();
-			writer.Write((UInt32)count);
+			writer.Write(count);
 			uint index = 0U;
 			foreach (var t in leafElements)
 			{
@@ -64,7 +64,7 @@ namespace Toe.ContentPipeline.Urho3d.Serializers
 			// Ids are assigned in pre-order starting at 1, shared across the whole scene through
 			// the ref counter.
 			uint id = ++index;
-			writer.Write((UInt32)id);
+			writer.Write(id);
 			// A null name is written as a zero uint instead of a terminated string.
 			if (node.Name == null)
 			{
@@ -76,14 +76,14 @@ namespace Toe.ContentPipeline.Urho3d.Serializers
 			}
 			// A fresh GUID is written for each node, so output differs between runs.
 			writer.Write(Guid.NewGuid().ToByteArray());
-			writer.Write((Int32)0);
+			writer.Write(0);
 			// Each value is preceded by its byte size: 12 for Vector3, 16 for Vector4.
 			writer.Write((UInt32)12);
-			writer.Write((Vector3)node.Position);
+			writer.Write(node.Position);
 			writer.Write((UInt32)16);
 			writer.Write((Toe.Vector4)node.Rotation);
 			writer.Write((UInt32)12);
-			writer.Write((Vector3)node.Scale);
+			writer.Write(node.Scale);
 			writer.Write((UInt32)0);
 			if (node.Nodes.Count == 0)
 			{
@@ -146,7 +146,7 @@ namespace Toe.ContentPipeline.Urho3d.Serializers
 				var count = (UInt32)(nodes != null
 									? nodes.Count()
 									: 0);
-				writer.Write((UInt32)count);
+				writer.Write(count);
 				// Writes ids counting up from id + 1, the ids the descendants receive, since they
 				// are numbered after this one.
 				for (int i = 0; i < count; i++)
