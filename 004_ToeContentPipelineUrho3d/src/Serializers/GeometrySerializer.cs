@@ -34,7 +34,7 @@ namespace Toe.ContentPipeline.Urho3d.Serializers
 			writer.Write(vertexCount);
 
 			// write stream format
-			var getVertexElementMask = 0u;
+			var elementMask = 0u;
 			// Only the keys are used; the stored order number is never read.
 			Dictionary<StreamKey, int> availableStreams = new Dictionary<StreamKey, int>();
 			foreach (var streamKey in mesh.GetStreams())
@@ -44,28 +44,28 @@ namespace Toe.ContentPipeline.Urho3d.Serializers
 			List<Action<int, BinaryWriter>> streams = new List<Action<int, BinaryWriter>>();
 			// Calls run in ascending bit order, so each vertex's elements are written in the same
 			// order as the mask bits. Bits 5 and 6 are never set.
-			getVertexElementMask = TryAddStream(availableStreams, getVertexElementMask, streams, mesh, 0, StreamKey.Position);
-			getVertexElementMask = TryAddStream(availableStreams, getVertexElementMask, streams, mesh, 1, StreamKey.Normal);
-			getVertexElementMask = TryAddStream(availableStreams, getVertexElementMask, streams, mesh, 2, StreamKey.Color);
-			getVertexElementMask = TryAddStream(availableStreams, getVertexElementMask, streams, mesh, 3, StreamKey.TexCoord0);
-			getVertexElementMask = TryAddStream(availableStreams, getVertexElementMask, streams, mesh, 4, StreamKey.TexCoord1);
-			getVertexElementMask = TryAddStream(availableStreams, getVertexElementMask, streams, mesh, 7, StreamKey.Tangent);
-			getVertexElementMask = TryAddStream(availableStreams, getVertexElementMask, streams, mesh, 8, StreamKey.Weight);
-			getVertexElementMask = TryAddStream(availableStreams, getVertexElementMask, streams, mesh, 9, StreamKey.Joint);
+			elementMask = TryAddStream(availableStreams, elementMask, streams, mesh, 0, StreamKey.Position);
+			elementMask = TryAddStream(availableStreams, elementMask, streams, mesh, 1, StreamKey.Normal);
+			elementMask = TryAddStream(availableStreams, elementMask, streams, mesh, 2, StreamKey.Color);
+			elementMask = TryAddStream(availableStreams, elementMask, streams, mesh, 3, StreamKey.TexCoord0);
+			elementMask = TryAddStream(availableStreams, elementMask, streams, mesh, 4, StreamKey.TexCoord1);
+			elementMask = TryAddStream(availableStreams, elementMask, streams, mesh, 7, StreamKey.Tangent);
+			elementMask = TryAddStream(availableStreams, elementMask, streams, mesh, 8, StreamKey.Weight);
+			elementMask = TryAddStream(availableStreams, elementMask, streams, mesh, 9, StreamKey.Joint);
 
 			// Example: position, normal and texcoord0 give the mask 1 | 2 | 8 = 11.
-			writer.Write(getVertexElementMask); // elementMask
-			int morphRange = 0;
-			writer.Write(morphRange); // morph range
-			int morphElementMask = 0;
-			writer.Write(morphElementMask); // morph range
+			writer.Write(elementMask); // elementMask
+			int morphRangeStart = 0;
+			writer.Write(morphRangeStart); // morph range
+			int morphRangeCount = 0;
+			writer.Write(morphRangeCount); // morph range
 
 			// write verticies
-			for (int shared_i = 0; shared_i < vertexCount; shared_i++)
+			for (int vertex = 0; vertex < vertexCount; vertex++)
 			{
 				foreach (var action in streams)
 				{
-					action(shared_i, writer);
+					action(vertex, writer);
 				}
 			}
 
@@ -79,17 +79,17 @@ namespace Toe.ContentPipeline.Urho3d.Serializers
 				if (mesh.Count <= ushort.MaxValue)
 				{
 					writer.Write(sizeof(ushort));
-					foreach (int face in submesh.GetIndexReader(StreamKey.Position))
+					foreach (int vertexIndex in submesh.GetIndexReader(StreamKey.Position))
 					{
-						writer.Write((ushort) face);
+						writer.Write((ushort) vertexIndex);
 					}
 				}
 				else
 				{
 					writer.Write(sizeof(int));
-					foreach (int face in submesh.GetIndexReader(StreamKey.Position))
+					foreach (int vertexIndex in submesh.GetIndexReader(StreamKey.Position))
 					{
-						writer.Write(face);
+						writer.Write(vertexIndex);
 					}
 				}
 			}
@@ -100,11 +100,11 @@ namespace Toe.ContentPipeline.Urho3d.Serializers
 			foreach (var item in mesh.Submeshes.SelectValueAndIndex())
 			{
 				var submesh = item.Value;
-				var lodLevel = 0;
-				writer.Write(lodLevel);
-				var subMeshDescriptionCount = 1;
-				writer.Write(subMeshDescriptionCount);
-				for (int i = 0; i < subMeshDescriptionCount; i++)
+				var boneMappingCount = 0;
+				writer.Write(boneMappingCount);
+				var lodLevelCount = 1;
+				writer.Write(lodLevelCount);
+				for (int i = 0; i < lodLevelCount; i++)
 				{
 					var distance = 0f;
 					writer.Write(distance); // distance
@@ -149,8 +149,8 @@ namespace Toe.ContentPipeline.Urho3d.Serializers
 				}
 			}
 			// morphs
-			var morfsCount = 0;
-			writer.Write(morfsCount);
+			var morphCount = 0;
+			writer.Write(morphCount);
 			
 			var bonesCount = geometry.Bones.Count;
 			writer.Write(bonesCount);
