@@ -142,9 +142,9 @@ namespace Toe.ContentPipeline.Urho3d.Serializers
 							throw new ArgumentOutOfRangeException();
 					}
 
+					writer.Write(0); // vertex buffer
+					writer.Write(item.Index); // index buffer (one per submesh)
 					writer.Write(0); // index start
-					writer.Write(item.Index); // submesh index
-					writer.Write(0); // vertex start
 					writer.Write(submesh.Count);
 				}
 			}
