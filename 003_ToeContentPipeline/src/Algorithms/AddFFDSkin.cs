@@ -34,52 +34,52 @@ namespace Toe.ContentPipeline.Algorithms {
                 // axis, 0 the minimum, and the index equals X + 2Y + 4Z.
                 MeshBone bone0 = mesh.Bones.EnsureBoneAt(0);
                 bone0.Name = "b000";
-                Vector3 p0 = new Vector3(box.Min.X, box.Min.Y, box.Min.Z);
+                Vector3 corner = new Vector3(box.Min.X, box.Min.Y, box.Min.Z);
                 // Binding and absolute positions match, so the bones start in their bind pose.
-                bone0.BindingPos = p0;
-                bone0.AbsolutePos = p0;
+                bone0.BindingPos = corner;
+                bone0.AbsolutePos = corner;
 
                 MeshBone bone1 = mesh.Bones.EnsureBoneAt(1);
                 bone1.Name = "b100";
-                p0 = new Vector3(box.Max.X, box.Min.Y, box.Min.Z);
-                bone1.BindingPos = p0;
-                bone1.AbsolutePos = p0;
+                corner = new Vector3(box.Max.X, box.Min.Y, box.Min.Z);
+                bone1.BindingPos = corner;
+                bone1.AbsolutePos = corner;
 
                 MeshBone bone2 = mesh.Bones.EnsureBoneAt(2);
                 bone2.Name = "b010";
-                p0 = new Vector3(box.Min.X, box.Max.Y, box.Min.Z);
-                bone2.BindingPos = p0;
-                bone2.AbsolutePos = p0;
+                corner = new Vector3(box.Min.X, box.Max.Y, box.Min.Z);
+                bone2.BindingPos = corner;
+                bone2.AbsolutePos = corner;
 
                 MeshBone bone3 = mesh.Bones.EnsureBoneAt(3);
                 bone3.Name = "b110";
-                p0 = new Vector3(box.Max.X, box.Max.Y, box.Min.Z);
-                bone3.BindingPos = p0;
-                bone3.AbsolutePos = p0;
+                corner = new Vector3(box.Max.X, box.Max.Y, box.Min.Z);
+                bone3.BindingPos = corner;
+                bone3.AbsolutePos = corner;
 
                 MeshBone bone4 = mesh.Bones.EnsureBoneAt(4);
                 bone4.Name = "b001";
-                p0 = new Vector3(box.Min.X, box.Min.Y, box.Max.Z);
-                bone4.BindingPos = p0;
-                bone4.AbsolutePos = p0;
+                corner = new Vector3(box.Min.X, box.Min.Y, box.Max.Z);
+                bone4.BindingPos = corner;
+                bone4.AbsolutePos = corner;
 
                 MeshBone bone5 = mesh.Bones.EnsureBoneAt(5);
                 bone5.Name = "b101";
-                p0 = new Vector3(box.Max.X, box.Min.Y, box.Max.Z);
-                bone5.BindingPos = p0;
-                bone5.AbsolutePos = p0;
+                corner = new Vector3(box.Max.X, box.Min.Y, box.Max.Z);
+                bone5.BindingPos = corner;
+                bone5.AbsolutePos = corner;
 
                 MeshBone bone6 = mesh.Bones.EnsureBoneAt(6);
                 bone6.Name = "b011";
-                p0 = new Vector3(box.Min.X, box.Max.Y, box.Max.Z);
-                bone6.BindingPos = p0;
-                bone6.AbsolutePos = p0;
+                corner = new Vector3(box.Min.X, box.Max.Y, box.Max.Z);
+                bone6.BindingPos = corner;
+                bone6.AbsolutePos = corner;
 
                 MeshBone bone7 = mesh.Bones.EnsureBoneAt(7);
                 bone7.Name = "b111";
-                p0 = new Vector3(box.Max.X, box.Max.Y, box.Max.Z);
-                bone7.BindingPos = p0;
-                bone7.AbsolutePos = p0;
+                corner = new Vector3(box.Max.X, box.Max.Y, box.Max.Z);
+                bone7.BindingPos = corner;
+                bone7.AbsolutePos = corner;
 
                 // Only these two mesh types are handled; any other type fails after the bones have
                 // already been added to it.
