@@ -11,11 +11,11 @@ namespace Toe.ContentPipeline.Algorithms
 		{
 			get
 			{
-				yield return new PluginArgument("contrastcolor", ParseScale);
+				yield return new PluginArgument("contrastcolor", ContrastSceneColors);
 			}
 		}
 
-		private IScene ParseScale(string arg, IScene scene)
+		private IScene ContrastSceneColors(string arg, IScene scene)
 		{
 			return Apply(scene);
 		}
@@ -71,12 +71,12 @@ namespace Toe.ContentPipeline.Algorithms
 		/// <summary>
 		/// Returns the minimum RGB length and gives the maximum through maxValue.
 		/// </summary>
-		private static float FindRange(IMeshStream posStream, out float maxValue)
+		private static float FindRange(IMeshStream colorStream, out float maxValue)
 		{
 			// The range runs from the smallest to the largest length found.
 			float minValue = float.MaxValue;
 			maxValue = 0;
-			foreach (Vector4 vec in posStream.GetReader<Vector4>())
+			foreach (Vector4 vec in colorStream.GetReader<Vector4>())
 			{
 				float len = (new Vector3(vec.X, vec.Y, vec.Z)).Length;
 
