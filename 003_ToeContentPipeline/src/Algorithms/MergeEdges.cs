@@ -156,9 +156,9 @@ namespace Toe.ContentPipeline.Algorithms
       {
          var aDirection = facePostEdge.B - facePostEdge.A;
          var bDirection = otherPreEdge.B - otherPreEdge.A;
-         if (Vector3.Dot(aDirection, bDirection) < (float) 0.0f) return false;
+         if (Vector3.Dot(aDirection, bDirection) < 0.0f) return false;
          var determinant = Vector3.Cross(aDirection, bDirection);
-         return determinant.LengthSquared < (float) 0.000001f;
+         return determinant.LengthSquared < 0.000001f;
       }
 
       private struct Edge
@@ -239,9 +239,9 @@ namespace Toe.ContentPipeline.Algorithms
             return new Edge(this[start % 3], this[(start + 1) % 3]);
          }
 
-         public int GetIndexAt(int p0)
+         public int GetIndexAt(int index)
          {
-            switch (p0 % 3)
+            switch (index % 3)
             {
                case 0:
                   return IndexA;
