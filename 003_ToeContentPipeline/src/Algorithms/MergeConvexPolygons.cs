@@ -42,7 +42,7 @@ namespace Toe.ContentPipeline.Algorithms
                             var gone = new HashSet<Ploygon>();
                             // Edges are grouped by their endpoint positions, so neighbouring faces
                             // can be found even when they use different indices.
-                            var edges = polygons.SelectMany(@_ => Enumerable.Range(0, @_.Count).Select(_1 => new { Key = @_.GetEdge(_1), P = new PolygonReference { Polygon = @_, Start = _1 } })).ToLookup(a => a.Key, a => a.P);
+                            var edges = polygons.SelectMany(p => Enumerable.Range(0, p.Count).Select(i => new { Key = p.GetEdge(i), Reference = new PolygonReference { Polygon = p, Start = i } })).ToLookup(a => a.Key, a => a.Reference);
                             foreach (var polygon in polygons.ToList())
                             {
                                 for (var start = 0; start < polygon.Count && !gone.Contains(polygon); start++)
