@@ -49,11 +49,11 @@ namespace Toe.ContentPipeline.Algorithms
       /// Meshes not yet processed map to themselves, so nodes must be visited after their meshes
       /// for the replacement to happen.
       /// </summary>
-      protected IList<IMesh> GetMeshes(IMesh a)
+      protected IList<IMesh> GetMeshes(IMesh mesh)
       {
          IList<IMesh> result;
-         if (_remapping.TryGetValue(a, out result)) return result;
-         return new[] {a};
+         if (_remapping.TryGetValue(mesh, out result)) return result;
+         return new[] {mesh};
       }
    }
 }
