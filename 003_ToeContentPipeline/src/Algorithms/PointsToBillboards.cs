@@ -63,29 +63,29 @@ namespace Toe.ContentPipeline.Algorithms
                     // was.
                     var newSubmesh = newMesh.CreateSubmesh(VertexSourceType.Triangles);
                     newSubmesh.CopyBaseFieldsFrom(submesh);
-                    var streamKeys2 = submesh.GetIndexKeys()
-                        .Select(k => Pair.Create(k, submesh.GetIndexReader(k), MakeSumbeshStream(newSubmesh, k)))
+                    var indexStreams = submesh.GetIndexKeys()
+                        .Select(k => Pair.Create(k, submesh.GetIndexReader(k), MakeSubmeshStream(newSubmesh, k)))
                         .ToList();
                     // First throws if a submesh has no position index stream.
-                    var positionKeyIndex = streamKeys2.Select((v, i) => Pair.Create(v.Key, i)).First(a => a.Key == StreamKey.Position).Index;
+                    var positionKeyIndex = indexStreams.Select((v, i) => Pair.Create(v.Key, i)).First(a => a.Key == StreamKey.Position).Index;
                     var vertexMap = new Dictionary<int, int>();
                     // A position index that appears more than once keeps only its last slot, so
                     // each distinct point yields one quad.
-                    for (var i = 0; i < streamKeys2[positionKeyIndex].Reader.Count; i++)
+                    for (var i = 0; i < indexStreams[positionKeyIndex].Reader.Count; i++)
                     {
-                        var v = streamKeys2[positionKeyIndex].Reader[i];
+                        var v = indexStreams[positionKeyIndex].Reader[i];
                         vertexMap[v] = i;
                     }
                     foreach (var kv in vertexMap)
                     {
-                        var original_v = kv.Value;
+                        var originalVertex = kv.Value;
                         // create points at v
-                        foreach (var indexStream in streamKeys2)
+                        foreach (var indexStream in indexStreams)
                         {
                             if (indexStream.Key == StreamKey.Position)
                             {
                                 // add new vertices
-                                var basePoint = positionReader[indexStream.Reader[original_v]];
+                                var basePoint = positionReader[indexStream.Reader[originalVertex]];
                                 // The quad lies in the XY plane around the point. With radius 0.01
                                 // around (1,1,1), the corners run from (0.99,0.99,1) to
                                 // (1.01,1.01,1).
@@ -105,7 +105,7 @@ namespace Toe.ContentPipeline.Algorithms
                             else
                             {
                                 // replicate attribute
-                                var attribute = indexStream.Reader[original_v];
+                                var attribute = indexStream.Reader[originalVertex];
                                 // Six copies keep each attribute index stream the same length as
                                 // the six position indices written for the point.
                                 indexStream.Writer.Add(attribute);
@@ -122,7 +122,7 @@ namespace Toe.ContentPipeline.Algorithms
             yield return newMesh;
         }
 
-        IList<int> MakeSumbeshStream(SeparateStreamsSubmesh submesh, StreamKey streamKey)
+        IList<int> MakeSubmeshStream(SeparateStreamsSubmesh submesh, StreamKey streamKey)
         {
             // The list is registered with the submesh before it is returned, so adding to it fills
             // that submesh's index stream.
