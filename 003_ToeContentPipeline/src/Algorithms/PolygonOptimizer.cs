@@ -56,7 +56,7 @@ namespace Toe.ContentPipeline.Algorithms
             var polygons = ExtractPolygons(res.Submeshes[submeshIndex], positions);
 
             var allEdges = polygons.SelectMany(a => a.Edges).ToLookup(a => new EdgeIndices(a.A, a.B));
-            polygons = GroupConnectecPolygons(allEdges, polygons);
+            polygons = GroupConnectedPolygons(allEdges, polygons);
 
             var facesList = new List<FaceIndices>();
             foreach (var polygon in polygons)
@@ -96,7 +96,7 @@ namespace Toe.ContentPipeline.Algorithms
                 } 
 
                 var directionChains = chains
-                        .Select(a => RemoveUnnessearyPoints(a, positions, unitX, unitY))
+                        .Select(a => RemoveUnnecessaryPoints(a, positions, unitX, unitY))
                         .ToList()
                         .ToLookup(a => a.Direction);
 
@@ -173,12 +173,12 @@ namespace Toe.ContentPipeline.Algorithms
             public Polygon Polygon;
         }
 
-        private Vector2 T(Vector3 p0, Vector3 x, Vector3 y)
+        private Vector2 Project(Vector3 point, Vector3 x, Vector3 y)
         {
-            return new Vector2(Vector3.Dot(p0, x), Vector3.Dot(p0, y));
+            return new Vector2(Vector3.Dot(point, x), Vector3.Dot(point, y));
         }
 
-        private static List<Polygon> GroupConnectecPolygons(ILookup<EdgeIndices, Edge> allEdges, List<Polygon> polygons)
+        private static List<Polygon> GroupConnectedPolygons(ILookup<EdgeIndices, Edge> allEdges, List<Polygon> polygons)
         {
             // Each undeleted edge looks for its reverse, B to A. A match inside the same polygon
             // is an interior seam, so both halves are marked deleted. A match across polygons with
@@ -341,7 +341,7 @@ namespace Toe.ContentPipeline.Algorithms
 	        }));
 	    }
 
-		OptimizedChain RemoveUnnessearyPoints(IList<int> indices, IList<Vector3> positions, Vector3 unitX, Vector3 unitY)
+		OptimizedChain RemoveUnnecessaryPoints(IList<int> indices, IList<Vector3> positions, Vector3 unitX, Vector3 unitY)
 		{
 		    var res = new OptimizedChain();
             var projections = indices.Select(i => new Vector2(Vector3.Dot(positions[i], unitX), Vector3.Dot(positions[i], unitY))).SelectValueAndIndex().ToList();
