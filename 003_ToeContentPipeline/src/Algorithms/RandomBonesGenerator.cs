@@ -15,7 +15,7 @@ namespace Toe.ContentPipeline.Algorithms
         /// <summary>
         /// Bound to the "randombones" switch; the argument text is ignored.
         /// </summary>
-        private IScene GenerateNormals(string arg, IScene scene)
+        private IScene GenerateRandomBones(string arg, IScene scene)
         {
             return Apply(scene);
         }
@@ -24,7 +24,7 @@ namespace Toe.ContentPipeline.Algorithms
         {
             get
             {
-                yield return new PluginArgument("randombones", GenerateNormals);
+                yield return new PluginArgument("randombones", GenerateRandomBones);
             }
         }
 
@@ -76,13 +76,13 @@ namespace Toe.ContentPipeline.Algorithms
         private readonly static Random random = new Random();
         private IMeshStream GenerateRandomWeights(IMeshStream stream, IStreamConverterFactory converterFactory)
         {
-            var vertex = stream.GetReader<Vector3>();
-            var weights = new Vector4[vertex.Count];
+            var positions = stream.GetReader<Vector3>();
+            var weights = new Vector4[positions.Count];
             for (int i = 0; i < weights.Length; i++)
             {
                 // Vertices farther than 0.5 from the origin get X forced to 100, so after
                 // normalising bone 0 dominates, about 100/101.5 for average random parts.
-                var length = vertex[i].Length;
+                var length = positions[i].Length;
                 Vector4 w = new Vector4((float)random.NextDouble(), (float)random.NextDouble(),
                     (float)random.NextDouble(), (float)random.NextDouble());
                 if (length > 0.5f)
@@ -96,27 +96,27 @@ namespace Toe.ContentPipeline.Algorithms
             return new ArrayMeshStream<Vector4>(weights, converterFactory);
         }
 
-        public IMesh Apply(SeparateStreamsMesh singleStreamMesh)
+        public IMesh Apply(SeparateStreamsMesh separateStreamsMesh)
         {
-            var positionStream = singleStreamMesh.GetStream(StreamKey.Position);
-            singleStreamMesh.SetStream(
+            var positionStream = separateStreamsMesh.GetStream(StreamKey.Position);
+            separateStreamsMesh.SetStream(
                 StreamKey.Weight,
                 GenerateRandomWeights(positionStream,
                 positionStream.ConverterFactory));
-            singleStreamMesh.SetStream(
+            separateStreamsMesh.SetStream(
                 StreamKey.Joint,
                 GenerateJoints(positionStream.Count,
                 positionStream.ConverterFactory));
             // Weight and joint values are laid out one per position, so each submesh reuses its
             // position indices for both new streams.
-            foreach (var submesh in singleStreamMesh.Submeshes)
+            foreach (var submesh in separateStreamsMesh.Submeshes)
             {
-                var lst = submesh.GetIndexStream(StreamKey.Position);
-                submesh.SetIndexStream(StreamKey.Weight, lst.ToArray());
-                submesh.SetIndexStream(StreamKey.Joint, lst.ToArray());
+                var positionIndices = submesh.GetIndexStream(StreamKey.Position);
+                submesh.SetIndexStream(StreamKey.Weight, positionIndices.ToArray());
+                submesh.SetIndexStream(StreamKey.Joint, positionIndices.ToArray());
 
             }
-            return singleStreamMesh;
+            return separateStreamsMesh;
         }
     }
 }
