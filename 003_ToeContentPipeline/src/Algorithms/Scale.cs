@@ -96,12 +96,12 @@ namespace Toe.ContentPipeline.Algorithms
             yield return node;
         }
 
-        public override IEnumerable<ILight> Apply(ILight node)
+        public override IEnumerable<ILight> Apply(ILight light)
         {
             // Lights without a radius keep no range, so nothing is scaled.
-            if (node.Radius.HasValue)
-                node.Radius = node.Radius * _scale;
-            yield return node;
+            if (light.Radius.HasValue)
+                light.Radius = light.Radius * _scale;
+            yield return light;
         }
 
         private IEnumerable<IAnimation> ScaleComplexAnimation(ComplexAnimation animation)

@@ -52,9 +52,9 @@ namespace Toe.ContentPipeline.Algorithms
 		{
 			yield return material;
 		}//Apply
-		public virtual IEnumerable<IEffect> Apply(IEffect material)
+		public virtual IEnumerable<IEffect> Apply(IEffect effect)
 		{
-			yield return material;
+			yield return effect;
 		}//Apply
 		public virtual IEnumerable<IMesh> Apply(IMesh geometry)
 		{
