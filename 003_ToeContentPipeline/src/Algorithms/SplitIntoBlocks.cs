@@ -29,13 +29,13 @@ namespace Toe.ContentPipeline.Algorithms
             set { _numberOfBlocks = value; }
         }
 
-        public IScene ApplyWithNumberOfBlocks(string num, IScene scene)
+        public IScene ApplyWithNumberOfBlocks(string numberOfBlocks, IScene scene)
         {
             // A blank value keeps the current count (8 by default); a value that is not an integer
             // makes int.Parse throw.
-            if (!ExtensionMethods.IsNullOrWhiteSpace(num))
+            if (!ExtensionMethods.IsNullOrWhiteSpace(numberOfBlocks))
             {
-                _numberOfBlocks = int.Parse(num);
+                _numberOfBlocks = int.Parse(numberOfBlocks);
             }
             return Apply(scene);
         }
@@ -139,7 +139,7 @@ namespace Toe.ContentPipeline.Algorithms
             }
             // Faces in a block are regrouped by their source submesh so that each output submesh
             // keeps one material.
-            var resSubmeshes = from b in splitBlock.Faces group b by b.Sumbesh;
+            var resSubmeshes = from b in splitBlock.Faces group b by b.Submesh;
             foreach (var matGroup in resSubmeshes)
             {
                 var subMesh = matGroup.Key;
@@ -218,29 +218,29 @@ namespace Toe.ContentPipeline.Algorithms
             return (low + high) / 2;
         }
 
-        void AddFaces(ISubMesh submesh, IList<Vector3> posistions, SplitBlock[,,] blocks, Vector3 min, Vector3 size)
+        void AddFaces(ISubMesh submesh, IList<Vector3> positions, SplitBlock[,,] blocks, Vector3 min, Vector3 size)
         {
             var indexBbox = new BoundingBox3();
             var posIndices = submesh.GetIndexReader(StreamKey.Position);
             foreach (var face in submesh.GetFaces())
             {
                 var splitFace = new SplitFace();
-                splitFace.Sumbesh = submesh;
+                splitFace.Submesh = submesh;
                 splitFace.IndexA = face.A;
                 splitFace.IndexB = face.B;
                 splitFace.IndexC = face.C;
-                splitFace.A = posistions[posIndices[splitFace.IndexA]];
-                splitFace.B = posistions[posIndices[splitFace.IndexB]];
-                splitFace.C = posistions[posIndices[splitFace.IndexC]];
+                splitFace.A = positions[posIndices[splitFace.IndexA]];
+                splitFace.B = positions[posIndices[splitFace.IndexB]];
+                splitFace.C = positions[posIndices[splitFace.IndexC]];
                 // Growing the face box by a fraction of the cell size keeps faces lying on a cell
                 // boundary from counting as contained in a neighbouring cell.
                 splitFace.BBox = new BoundingBox3(new[] { splitFace.A, splitFace.B, splitFace.C })
                     .ExpandBy(size * 0.001F);
-                var me = splitFace.BBox;
+                var faceBox = splitFace.BBox;
                 // Only cells overlapping the face box are examined, clamped to the grid, so faces
                 // at the edges still find a cell.
-                var bboxMinIdx = GetIndex(me.Min, min, size);
-                var bboxMaxIdx = GetIndex(me.Max, min, size);
+                var bboxMinIdx = GetIndex(faceBox.Min, min, size);
+                var bboxMaxIdx = GetIndex(faceBox.Max, min, size);
                 SplitBlock bboxBlock = null;
                 float minLoss = float.MaxValue;
                 bool contained = false;
@@ -300,7 +300,7 @@ namespace Toe.ContentPipeline.Algorithms
 
         class SplitFace
         {
-            public ISubMesh Sumbesh;
+            public ISubMesh Submesh;
             public int IndexA, IndexB, IndexC;
             public Vector3 A;
             public Vector3 B;
