@@ -38,10 +38,10 @@ namespace Toe.ContentPipeline.Algorithms
         /// </returns>
         public override IEnumerable<IMesh> Apply(IMesh geometry)
         {
-            var geometryType = geometry as SeparateStreamsMesh;
-            if (geometryType != null)
+            var separateStreamsMesh = geometry as SeparateStreamsMesh;
+            if (separateStreamsMesh != null)
             {
-                return ScaleSeparateStreamMesh(geometryType);
+                return ScaleSeparateStreamMesh(separateStreamsMesh);
             }
             {
                 var joinedStreamsMesh = geometry as SingleStreamMesh;
@@ -57,10 +57,10 @@ namespace Toe.ContentPipeline.Algorithms
 
         public override IEnumerable<IAnimation> Apply(IAnimation animation)
         {
-            var animationType = animation as ComplexAnimation;
-            if (animationType != null)
+            var complexAnimation = animation as ComplexAnimation;
+            if (complexAnimation != null)
             {
-                return ScaleComplexAnimation(animationType);
+                return ScaleComplexAnimation(complexAnimation);
             }
             // Animations other than ComplexAnimation go to the base visitor behaviour unchanged by
             // this class.
