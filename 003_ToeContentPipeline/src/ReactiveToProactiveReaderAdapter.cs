@@ -20,11 +20,11 @@ namespace Toe.ContentPipeline
         {
             var scene = new Scene();
             EventHandler<SceneItemEventArgs> @event =
-                (s, a) => { this.AddSeneItem(scene, a.Item); };
+                (s, a) => { this.AddSceneItem(scene, a.Item); };
             this._reader.SceneItem += @event;
-            var r = 0;
-            var c = 0;	// Column
-            var n = 0;  // N in stream
+            var line = 0;
+            var column = 0;
+            var position = 0;
 
             try
             {
@@ -32,7 +32,7 @@ namespace Toe.ContentPipeline
                 int i;
                 while ((i = stream.ReadByte()) >= 0)
                 {
-                    // n grows only after OnNext returns, so a failure inside OnNext reports the
+                    // position grows only after OnNext returns, so a failure inside OnNext reports the
                     // zero-based offset of that byte.
                     this._reader.OnNext((byte)i);
 
@@ -41,17 +41,17 @@ namespace Toe.ContentPipeline
                     switch (i)
                     {
                         case '\n':
-                            r++;
-                            c = 0;
+                            line++;
+                            column = 0;
                             break;
                         case '\r':
                             break;
                         default:
-                            c++;
+                            column++;
                             break;
                     }
 
-                    n++;
+                    position++;
                 }
 
                 this._reader.OnCompleted();
@@ -59,7 +59,7 @@ namespace Toe.ContentPipeline
             catch (Exception e)
             {
                 this._reader.OnError(e);
-                throw new ParsingException(e, r, c, n);
+                throw new ParsingException(e, line, column, position);
             }
             finally
             {
@@ -79,7 +79,7 @@ namespace Toe.ContentPipeline
         /// An item implementing several interfaces lands in each matching list. Items of other
         /// kinds are ignored.
         /// </summary>
-        private void AddSeneItem(Scene scene, ISceneItem item)
+        private void AddSceneItem(Scene scene, ISceneItem item)
         {
             var geometry = item as IMesh;
             if (geometry != null)
