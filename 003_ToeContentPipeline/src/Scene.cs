@@ -20,7 +20,7 @@ namespace Toe.ContentPipeline
 
         private readonly IList<INode> nodes = new List<INode>();
         private readonly IList<IGlyph> glyphs = new List<IGlyph>();
-        private readonly IList<ICharacterMap> charaterMaps = new List<ICharacterMap>();
+        private readonly IList<ICharacterMap> characterMaps = new List<ICharacterMap>();
 
         public IList<IEffect> Effects => this.effects;
 
@@ -36,7 +36,7 @@ namespace Toe.ContentPipeline
 
         public IList<IGlyph> Glyphs => this.glyphs;
 
-        public IList<ICharacterMap> CharacterMaps => this.charaterMaps;
+        public IList<ICharacterMap> CharacterMaps => this.characterMaps;
 
         public IList<IPhysicsModel> PhysicsModels { get; } = new List<IPhysicsModel>();
 
