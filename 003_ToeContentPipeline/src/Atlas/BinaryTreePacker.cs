@@ -80,44 +80,44 @@ namespace Toe.ContentPipeline.Atlas {
         }
 
         private static AtlasLocation Fit(IAtlasItem sortedItem, List<Node> tree, int currentNode, bool canRotate) {
-            Node cn = tree[currentNode];
+            Node node = tree[currentNode];
 
             // A node with Right set is already split, so only its two children can take items; the
             // lower part is tried first.
-            if (cn.Right > 0) {
-                AtlasLocation fitted = Fit(sortedItem, tree, cn.Bottom, canRotate);
+            if (node.Right > 0) {
+                AtlasLocation fitted = Fit(sortedItem, tree, node.Bottom, canRotate);
                 if (fitted != null) {
                     return fitted;
                 }
 
-                return Fit(sortedItem, tree, cn.Right, canRotate);
+                return Fit(sortedItem, tree, node.Right, canRotate);
             }
 
-            Vector2i free = cn.Size;
+            Vector2i free = node.Size;
 
             var size = sortedItem.Size;
             if (free.X >= size.X && free.Y >= size.Y) {
                 // Index 0 is always the root, so a child index is never 0 and Right > 0 marks a
                 // split node.
-                cn.Right = tree.Count;
+                node.Right = tree.Count;
                 // The right child is as tall as the item and fills the rest of its row; the bottom
                 // child spans the full width below it.
-                tree.Add(new Node { Pos = cn.Pos + new Vector2i(size.X, 0), Size = new Vector2i(free.X - size.X, size.Y) });
-                cn.Bottom = tree.Count;
-                tree.Add(new Node { Pos = cn.Pos + new Vector2i(0, size.Y), Size = new Vector2i(free.X, free.Y - size.Y) });
+                tree.Add(new Node { Pos = node.Pos + new Vector2i(size.X, 0), Size = new Vector2i(free.X - size.X, size.Y) });
+                node.Bottom = tree.Count;
+                tree.Add(new Node { Pos = node.Pos + new Vector2i(0, size.Y), Size = new Vector2i(free.X, free.Y - size.Y) });
 
-                return new AtlasLocation { IsRotated = false, Position = cn.Pos, Size = size };
+                return new AtlasLocation { IsRotated = false, Position = node.Pos, Size = size };
             }
             if (canRotate) {
                 // Rotation is tried only when the item does not fit upright; the returned size is
                 // the swapped one.
                 size = new Vector2i(size.Y, size.X);
                 if (free.X >= size.X && free.Y >= size.Y) {
-                    cn.Right = tree.Count;
-                    tree.Add(new Node { Pos = cn.Pos + new Vector2i(size.X, 0), Size = new Vector2i(free.X - size.X, size.Y) });
-                    cn.Bottom = tree.Count;
-                    tree.Add(new Node { Pos = cn.Pos + new Vector2i(0, size.Y), Size = new Vector2i(free.X, free.Y - size.Y) });
-                    return new AtlasLocation { IsRotated = true, Position = cn.Pos, Size = size };
+                    node.Right = tree.Count;
+                    tree.Add(new Node { Pos = node.Pos + new Vector2i(size.X, 0), Size = new Vector2i(free.X - size.X, size.Y) });
+                    node.Bottom = tree.Count;
+                    tree.Add(new Node { Pos = node.Pos + new Vector2i(0, size.Y), Size = new Vector2i(free.X, free.Y - size.Y) });
+                    return new AtlasLocation { IsRotated = true, Position = node.Pos, Size = size };
                 }
             }
             return null;
@@ -141,8 +141,8 @@ namespace Toe.ContentPipeline.Atlas {
             return v;
         }
 
-        private static long GetTotalArea(IEnumerable<IAtlasItem> nodes) {
-            return nodes.Sum(a => a.Size.Area);
+        private static long GetTotalArea(IEnumerable<IAtlasItem> items) {
+            return items.Sum(a => a.Size.Area);
         }
 
         private class Node {
