@@ -11,20 +11,20 @@ namespace UrhoSharpEditor.ViewModel
 	public class FileViewModelFactory
 	{
 		private readonly Lazy<View.MainWindow> _mainWindow;
-		private readonly AssetHandler _sceneViewModel;
+		private readonly AssetHandler _assetHandler;
 		private readonly IDocumentViewRegistry _viewRegistry;
 
-		public FileViewModelFactory(AssetHandler sceneViewModel, IDocumentViewRegistry viewRegistry,
+		public FileViewModelFactory(AssetHandler assetHandler, IDocumentViewRegistry viewRegistry,
 			Lazy<View.MainWindow> mainWindow)
 		{
-			_sceneViewModel = sceneViewModel;
+			_assetHandler = assetHandler;
 			_viewRegistry = viewRegistry;
 			_mainWindow = mainWindow;
 		}
 
 		public FileViewModel Create(FileInfo fileInfo)
 		{
-			return new FileViewModel(fileInfo, _sceneViewModel, _viewRegistry, _mainWindow);
+			return new FileViewModel(fileInfo, _assetHandler, _viewRegistry, _mainWindow);
 		}
 	}
 }

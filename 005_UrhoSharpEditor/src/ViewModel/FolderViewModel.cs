@@ -15,7 +15,7 @@ namespace UrhoSharpEditor.ViewModel
 	public class FolderViewModel : AbstractAssetViewModel
 	{
 		private readonly string _directory;
-		private readonly AssetHandler _sceneViewModel;
+		private readonly AssetHandler _assetHandler;
 		private readonly IDocumentViewRegistry _viewRegistry;
 		private readonly FileViewModelFactory _fileViewModelFactory;
 		private IList<AbstractAssetViewModel> _files;
@@ -103,7 +103,7 @@ namespace UrhoSharpEditor.ViewModel
 							// directories.
 							if (string.Equals(file.Extension, ".pak", StringComparison.InvariantCultureIgnoreCase))
 							{
-								_folders.Add(new PakViewModel(file.FullName, _sceneViewModel));
+								_folders.Add(new PakViewModel(file.FullName, _assetHandler));
 							}
 							else
 							{

@@ -17,14 +17,14 @@ namespace UrhoSharpEditor.ViewModel
         /// reopen the archive by itself.
         /// </summary>
         private readonly string _pakFile;
-        private readonly AssetHandler _sceneViewModel;
+        private readonly AssetHandler _assetHandler;
         private IList<AbstractAssetViewModel> _files;
         private IList<AbstractAssetViewModel> _folders;
 
-        public PakViewModel(string pakFile, AssetHandler sceneViewModel)
+        public PakViewModel(string pakFile, AssetHandler assetHandler)
         {
             _pakFile = pakFile;
-            this._sceneViewModel = sceneViewModel;
+            _assetHandler = assetHandler;
             Name = Path.GetFileName(pakFile);
         }
 
