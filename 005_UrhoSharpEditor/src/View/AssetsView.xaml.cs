@@ -20,11 +20,11 @@ namespace UrhoSharpEditor.View
         /// </summary>
         private void OnSelectedItemChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
         {
-            var o = DataContext as AssetsViewModel;
-            if (o != null)
+            var viewModel = DataContext as AssetsViewModel;
+            if (viewModel != null)
             {
                 // Items that are not asset view models set the selection to null.
-                o.SelectedItem = e.NewValue as AbstractAssetViewModel;
+                viewModel.SelectedItem = e.NewValue as AbstractAssetViewModel;
             }
         }
     }

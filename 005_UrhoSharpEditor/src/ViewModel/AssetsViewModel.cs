@@ -14,19 +14,19 @@ namespace UrhoSharpEditor.ViewModel
 	/// </summary>
 	public class AssetsViewModel : ViewModelBase
 	{
-		private readonly Lazy<View.MainWindow> _dispatcher;
+		private readonly Lazy<View.MainWindow> _mainWindow;
 		private readonly ProjectDocument _project;
 		private readonly FolderViewModel _root;
 		private readonly ProjectFolderWatcher _watcher;
 
 		private AbstractAssetViewModel _selectedItem;
 
-		public AssetsViewModel(ProjectDocument project, ProjectFolderWatcher watcher, Lazy<View.MainWindow> dispatcher,
+		public AssetsViewModel(ProjectDocument project, ProjectFolderWatcher watcher, Lazy<View.MainWindow> mainWindow,
 			FileViewModelFactory fileViewModelFactory)
 		{
 			_project = project;
 			_watcher = watcher;
-			_dispatcher = dispatcher;
+			_mainWindow = mainWindow;
 			_watcher.StructureChange += HandleChange;
 			_root = new RootFolderViewModel(project.ProjectFolder, fileViewModelFactory);
 		}
@@ -53,25 +53,25 @@ namespace UrhoSharpEditor.ViewModel
 		{
 			var path = _project.GetRelPath(e.FullPath);
 			void DoAction() => UpdatePath(path.Split(Path.DirectorySeparatorChar));
-			View.MainWindow dispatcher;
+			View.MainWindow mainWindow;
 			try
 			{
-				dispatcher = _dispatcher.Value;
+				mainWindow = _mainWindow.Value;
 			}
 			catch (ObjectDisposedException)
 			{
 				return;
 			}
-			dispatcher.Dispatcher.BeginInvoke((Action) DoAction);
+			mainWindow.Dispatcher.BeginInvoke((Action) DoAction);
 		}
 
 		/// <summary>
 		/// The last path segment is the changed entry and earlier ones are folders. For
 		/// "Data/Textures/a.png" the walk refreshes the "Textures" node.
 		/// </summary>
-		private void UpdatePath(string[] split)
+		private void UpdatePath(string[] segments)
 		{
-			if (split.Length == 1)
+			if (segments.Length == 1)
 			{
 				_root.Refresh();
 			}
@@ -87,21 +87,21 @@ namespace UrhoSharpEditor.ViewModel
 					{
 						return;
 					}
-					var nextFolder = folder.Folders.FirstOrDefault(a => a.Name == split[pos]) as FolderViewModel;
+					var nextFolder = folder.Folders.FirstOrDefault(a => a.Name == segments[pos]) as FolderViewModel;
 					if (nextFolder == null)
 					{
 						// Stops at the deepest known folder when a segment is missing, for example
 						// a newly created directory.
 						break;
 					}
-					if (++pos == split.Length - 1)
+					if (++pos == segments.Length - 1)
 					{
 						nextFolder.Refresh();
 						return;
 					}
 					folder = nextFolder;
 				}
-				if (folder.Files.FirstOrDefault(a => a.Name == split[pos]) != null)
+				if (folder.Files.FirstOrDefault(a => a.Name == segments[pos]) != null)
 				{
 					folder.Refresh();
 				}
