@@ -24,12 +24,12 @@ namespace UrhoSharpEditor.View
                 _fileName = fileName;
                 // The file name without extension is used as the family name within the file.
                 var familyName = System.IO.Path.GetFileNameWithoutExtension(fileName);
-                var amfontFamily = new FontFamily(new Uri(fileName), familyName);
+                var fontFamily = new FontFamily(new Uri(fileName), familyName);
 
-                _text1.FontFamily = amfontFamily;
-                _text2.FontFamily = amfontFamily;
-                _text3.FontFamily = amfontFamily;
-                _text4.FontFamily = amfontFamily;
+                _text1.FontFamily = fontFamily;
+                _text2.FontFamily = fontFamily;
+                _text3.FontFamily = fontFamily;
+                _text4.FontFamily = fontFamily;
             }
             catch (Exception exc)
             {

@@ -71,12 +71,12 @@ namespace UrhoSharpEditor.View
             doc.Title = context.FileName;
             doc.Content = factory.CreateView();
 
-            var root = FindFirstPane(_layoutRoot);
-            if (root == null)
+            var pane = FindFirstPane(_layoutRoot);
+            if (pane == null)
             {
-                _layoutRoot.RootPanel.Children.Add(root = new LayoutDocumentPane());
+                _layoutRoot.RootPanel.Children.Add(pane = new LayoutDocumentPane());
             }
-            root.Children.Add(doc);
+            pane.Children.Add(doc);
         }
 
         /// <summary>
@@ -88,12 +88,12 @@ namespace UrhoSharpEditor.View
             if (pane != null)
                 return pane;
 
-            foreach (var s in layoutRoot.Children)
+            foreach (var child in layoutRoot.Children)
             {
-                var c = s as ILayoutContainer;
-                if (c != null)
+                var container = child as ILayoutContainer;
+                if (container != null)
                 {
-                    pane = FindFirstPane(c);
+                    pane = FindFirstPane(container);
                     if (pane != null)
                     {
                         return pane;
