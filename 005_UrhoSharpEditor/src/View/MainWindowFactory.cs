@@ -17,7 +17,7 @@ namespace UrhoSharpEditor.View
         /// Keys use the default case-sensitive string comparer, so two spellings of the same path
         /// open two separate windows.
         /// </summary>
-        private readonly Dictionary<string, MainWindow> _openScenes = new Dictionary<string, MainWindow>();
+        private readonly Dictionary<string, MainWindow> _openWindows = new Dictionary<string, MainWindow>();
 
         public MainWindowFactory(IContainer container)
         {
@@ -27,16 +27,16 @@ namespace UrhoSharpEditor.View
         public void CreateMainWindow(string folder)
         {
             ProjectDocument project = null;
-            MainWindow mw=null;
+            MainWindow window = null;
             try
             {
                 // The lookup, creation and registration all happen under one lock, so two calls
                 // for the same folder cannot both create a window.
                 lock (_gate)
                 {
-                    if (_openScenes.TryGetValue(folder, out mw))
+                    if (_openWindows.TryGetValue(folder, out window))
                     {
-                        mw.Activate();
+                        window.Activate();
                         return;
                     }
                     project = new ProjectDocument(folder);
@@ -47,22 +47,22 @@ namespace UrhoSharpEditor.View
                         a.RegisterInstance(project);
                     });
                     project.Scope = scope;
-                    mw = scope.Resolve<MainWindow>();
+                    window = scope.Resolve<MainWindow>();
                     // Closing the window disposes the project and frees the folder key, so the
                     // folder can be opened again.
-                    mw.Closed += (s, a) =>
+                    window.Closed += (s, a) =>
                     {
                         project.Dispose();
                         lock (_gate)
                         {
-                            if (_openScenes.ContainsKey(folder))
-                                _openScenes.Remove(folder);
+                            if (_openWindows.ContainsKey(folder))
+                                _openWindows.Remove(folder);
                         }
                     };
-                    mw.Show();
+                    window.Show();
                     // The folder is recorded only after Show succeeds. If resolving or showing
                     // fails, the catch cleans up and no entry is left behind.
-                    _openScenes[folder] = mw;
+                    _openWindows[folder] = window;
                 }
 
 
@@ -71,7 +71,7 @@ namespace UrhoSharpEditor.View
             {
                 System.Windows.MessageBox.Show(e.ToString(), e.Message, System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
                 project?.Dispose();
-                mw?.Close();
+                window?.Close();
             }
         }
     }
