@@ -60,11 +60,11 @@ namespace UrhoSharpEditor
             var options = new OptionSet();
             // No options are defined, so every argument after the executable name is treated as a
             // project path.
-            var solutions = options.Parse(Environment.GetCommandLineArgs().Skip(1));
+            var projectFolders = options.Parse(Environment.GetCommandLineArgs().Skip(1));
 
             // With no paths the start screen becomes the main window; otherwise the factory
             // creates the windows.
-            if (solutions.Count == 0)
+            if (projectFolders.Count == 0)
             {
                 MainWindow = _container.Resolve<StartScreen>();
                 MainWindow.Show();
@@ -72,9 +72,9 @@ namespace UrhoSharpEditor
             else
             {
                 var factory = _container.Resolve<IMainWindowFactory>();
-                foreach (var solution in solutions)
+                foreach (var projectFolder in projectFolders)
                 {
-                    factory.CreateMainWindow(solution);
+                    factory.CreateMainWindow(projectFolder);
                 }
             }
 

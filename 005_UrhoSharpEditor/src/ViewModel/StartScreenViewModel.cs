@@ -63,15 +63,15 @@ namespace UrhoSharpEditor.ViewModel
             {
                 // GetDirectoryName can return null for a root path. The following check skips such
                 // a selection.
-                var fileName = Path.GetDirectoryName(dialog.FileName);
-                if (!string.IsNullOrWhiteSpace(fileName))
+                var folder = Path.GetDirectoryName(dialog.FileName);
+                if (!string.IsNullOrWhiteSpace(folder))
                 {
 
-                    _mainWindowFactory.CreateMainWindow(fileName);
-                    RegisterProject(fileName);
+                    _mainWindowFactory.CreateMainWindow(folder);
+                    RegisterProject(folder);
                     if (addContent)
                     {
-                        AddContent(fileName);
+                        AddContent(folder);
                     }
                 }
             }
@@ -85,9 +85,9 @@ namespace UrhoSharpEditor.ViewModel
         private void RegisterProject(string projectPath)
         {
             
-            var projs = _configuration.StartScreenConfiguration.RecentProjects;
-            projs.Remove(projectPath);
-            projs.Insert(0, projectPath);
+            var recentProjects = _configuration.StartScreenConfiguration.RecentProjects;
+            recentProjects.Remove(projectPath);
+            recentProjects.Insert(0, projectPath);
             _configuration.SaveConfigs();
             ReloadRecentProjects();
         }
@@ -100,11 +100,11 @@ namespace UrhoSharpEditor.ViewModel
             dialog.SelectedPath = Directory.GetCurrentDirectory();
             if(dialog.ShowDialog() == DialogResult.OK)
             {
-                var fileName = dialog.SelectedPath;
-                if (!string.IsNullOrWhiteSpace(fileName))
+                var folder = dialog.SelectedPath;
+                if (!string.IsNullOrWhiteSpace(folder))
                 {
-                    _mainWindowFactory.CreateMainWindow(fileName);
-                    RegisterProject(fileName);
+                    _mainWindowFactory.CreateMainWindow(folder);
+                    RegisterProject(folder);
                 }
             }
         }
