@@ -50,8 +50,7 @@ namespace UrhoSharpEditor.ViewModel
             }
 
 
-            var path = _sceneViewModel.SceneFileName;
-            var scenename = path;
+            var sceneName = _sceneViewModel.SceneFileName;
 
             // The executable is looked up by bare name, so it must be reachable from the working
             // directory or the PATH.
@@ -59,7 +58,7 @@ namespace UrhoSharpEditor.ViewModel
 
             // Each value is wrapped in double quotes so paths that contain spaces reach the player
             // as one argument. A null scene name becomes an empty quoted value.
-            info.Arguments = $"-data=\"{_project.DataFolder}\" -scene=\"{scenename}\" -lib=\"{binaryFile}\"";
+            info.Arguments = $"-data=\"{_project.DataFolder}\" -scene=\"{sceneName}\" -lib=\"{binaryFile}\"";
             
             Process.Start(info);
 
