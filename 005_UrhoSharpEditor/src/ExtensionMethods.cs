@@ -43,7 +43,7 @@ namespace UrhoSharpEditor
         /// </summary>
         public static string ReadStringSZ(this BinaryReader reader, Encoding encoding)
         {
-            var chars = new List<byte>(16);
+            var bytes = new List<byte>(16);
             while (true)
             {
                 var value = reader.BaseStream.ReadByte();
@@ -51,10 +51,10 @@ namespace UrhoSharpEditor
                 // so far.
                 if (value < 0 || value == '\0')
                 {
-                    return encoding.GetString(chars.ToArray(), 0, chars.Count);
+                    return encoding.GetString(bytes.ToArray(), 0, bytes.Count);
                 }
 
-                chars.Add((byte) value);
+                bytes.Add((byte) value);
             }
         }
 
