@@ -100,7 +100,7 @@ namespace UrhoSharpEditor.Model
             _agent?.Exit();
         }
 
-        public void LaunchBox(string binaryFileName, IntPtr windowsFormsHost)
+        public void LaunchBox(string binaryFileName, IntPtr windowHandle)
         {
             semaphoreSlim.Wait();
             try
@@ -115,7 +115,7 @@ namespace UrhoSharpEditor.Model
                 _agent = (Agent)_domain.CreateInstanceAndUnwrap(GetType().Assembly.FullName, typeof(Agent).FullName);
 
 
-                _agent.ExternalWindow = windowsFormsHost;
+                _agent.ExternalWindow = windowHandle;
                 _agent.AssetFolder = _project.DataFolder;
 
                 // This call runs on the calling thread, which is the UI dispatcher when called from
