@@ -35,12 +35,12 @@ namespace UrhoSharpEditor.ViewFactory
             var factory = registry.ResolveFactory(this);
             if (factory != null)
             {
-                var doc = factory.CreateView();
+                var view = factory.CreateView();
                 var page = new LayoutDocument() { Title = ToString() };
                 // The context is attached to the page so the page can later be mapped back to its
                 // document.
                 page.SetDocumentContext(this);
-                page.Content = doc;
+                page.Content = view;
 
                 layoutDocumentPane.Children.Add(page);
             }
@@ -50,11 +50,11 @@ namespace UrhoSharpEditor.ViewFactory
             var factory = registry.ResolveFactory(this);
             if (factory != null)
             {
-                var doc = factory.CreateView();
+                var view = factory.CreateView();
                 var page = new LayoutAnchorable() { Title = ToString() };
                 page.SetDocumentContext(this);
 
-                page.Content = doc;
+                page.Content = view;
                 group.Children.Add(page);
             }
         }

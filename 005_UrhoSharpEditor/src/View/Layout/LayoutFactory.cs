@@ -26,9 +26,9 @@ namespace UrhoSharpEditor.View.Layout
         /// Rebuilds into the given layoutRoot, using registry to create the views for restored
         /// documents and anchorables.
         /// </summary>
-        public static void Deserialize(IDocumentViewRegistry registry, LayoutRoot layoutRoot, SerializedLayoutRoot deserializeObject)
+        public static void Deserialize(IDocumentViewRegistry registry, LayoutRoot layoutRoot, SerializedLayoutRoot serializedLayout)
         {
-            deserializeObject.Deserialize(registry, layoutRoot);
+            serializedLayout.Deserialize(registry, layoutRoot);
         }
 
     }
