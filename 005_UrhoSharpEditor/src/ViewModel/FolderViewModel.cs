@@ -129,9 +129,9 @@ namespace UrhoSharpEditor.ViewModel
 			return FilterByAttribute(directory.Attributes);
 		}
 
-		private bool FilterByAttribute(FileAttributes a)
+		private bool FilterByAttribute(FileAttributes attributes)
 		{
-			return (a & FileAttributes.Hidden) != FileAttributes.Hidden && (a & FileAttributes.System) != FileAttributes.System;
+			return (attributes & FileAttributes.Hidden) != FileAttributes.Hidden && (attributes & FileAttributes.System) != FileAttributes.System;
 		}
 
 		/// <summary>
