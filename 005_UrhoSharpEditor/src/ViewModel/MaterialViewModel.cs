@@ -140,7 +140,6 @@ namespace UrhoSharpEditor.ViewModel
 			/// </summary>
 			private void CreateScene()
 			{
-				var cache = ResourceCache;
 				Scene = new Scene();
 				Scene.CreateComponent<Octree>();
 				var zone = Scene.CreateChild("Zone").CreateComponent<Zone>();
