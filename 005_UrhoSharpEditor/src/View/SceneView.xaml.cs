@@ -28,8 +28,8 @@ namespace UrhoSharpEditor.View
         /// </summary>
         private void CreateUrhoView(object sender, RoutedEventArgs e)
         {
-            var svm = DataContext as SceneViewModel;
-            svm?.SetWindowsFormsHost(_host);
+            var viewModel = DataContext as SceneViewModel;
+            viewModel?.SetWindowsFormsHost(_host);
         }
     }
 }
