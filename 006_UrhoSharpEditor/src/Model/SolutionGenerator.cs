@@ -170,44 +170,44 @@ namespace UrhoSharpEditor.Model
 		/// <summary>
 		/// Existing files are never overwritten, so user edits persist across regenerations.
 		/// </summary>
-		public static void GenerateFileIfDoesntExist (string solutionFileName, IFileTemplate solutionFile)
+		public static void GenerateFileIfDoesntExist (string fileName, IFileTemplate template)
 		{
-			if (File.Exists (Path.GetFullPath (solutionFileName)))
+			if (File.Exists (Path.GetFullPath (fileName)))
 				return;
-			GenerateFile (solutionFileName, solutionFile);
+			GenerateFile (fileName, template);
 		}
 
-		public static void CopyFileIfDoesntExist (string solutionFileName, string resourceName)
+		public static void CopyFileIfDoesntExist (string fileName, string resourceName)
 		{
-			if (File.Exists (Path.GetFullPath (solutionFileName)))
+			if (File.Exists (Path.GetFullPath (fileName)))
 				return;
-			CopyFile (solutionFileName, resourceName);
+			CopyFile (fileName, resourceName);
 		}
 
-		public static void CopyFile (string solutionFileName, string resourceName)
+		public static void CopyFile (string fileName, string resourceName)
 		{
 			// The target folder is created first because neither the resource copy nor the text
 			// write creates it.
-			Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(solutionFileName)));
+			Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(fileName)));
 
 			// GetManifestResourceStream returns null for an unknown name, and CopyTo then throws.
-			using (var resourcestream = typeof (SolutionGenerator).GetTypeInfo ().Assembly.GetManifestResourceStream (resourceName)) {
-				var writer = new MemoryStream ();
-				resourcestream.CopyTo (writer);
-				writer.ToArray ().WriteAllBytes (solutionFileName);
+			using (var resourceStream = typeof (SolutionGenerator).GetTypeInfo ().Assembly.GetManifestResourceStream (resourceName)) {
+				var buffer = new MemoryStream ();
+				resourceStream.CopyTo (buffer);
+				buffer.ToArray ().WriteAllBytes (fileName);
 			}
 		}
 
-		public static void GenerateFile (string solutionFileName, IFileTemplate solutionFile)
+		public static void GenerateFile (string fileName, IFileTemplate template)
 		{
-			GenerateFile (solutionFileName, solutionFile, UTF8);
+			GenerateFile (fileName, template, UTF8);
 		}
 
-		public static void GenerateFile (string solutionFileName, IFileTemplate solutionFile, Encoding encoding)
+		public static void GenerateFile (string fileName, IFileTemplate template, Encoding encoding)
 		{
 			// Always overwrites; creates the parent folder as needed.
-			Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(solutionFileName)));
-			solutionFile.TransformText().WriteAllText(solutionFileName, encoding);
+			Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(fileName)));
+			template.TransformText().WriteAllText(fileName, encoding);
 		}
 	}
 }
