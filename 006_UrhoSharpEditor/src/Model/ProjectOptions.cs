@@ -55,13 +55,13 @@ namespace UrhoSharpEditor.Model
 			return string.Join (".", nameParts.Select (GetValidNamespace));
 		}
 
-		private string GetValidNamespace (string arg)
+		private string GetValidNamespace (string namePart)
 		{
 			// A segment that starts with something other than a letter gets a leading underscore,
 			// so "3D Game" becomes "_3D_Game".
-			if (char.IsLetter (arg [0]))
-				return ReplaceIndetifierChars (arg);
-			return "_" + ReplaceIndetifierChars (arg);
+			if (char.IsLetter (namePart [0]))
+				return ReplaceIndetifierChars (namePart);
+			return "_" + ReplaceIndetifierChars (namePart);
 		}
 
 		private string ReplaceIndetifierChars (string str)
