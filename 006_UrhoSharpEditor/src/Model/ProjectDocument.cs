@@ -92,8 +92,8 @@ namespace UrhoSharpEditor.Model
 			string urhoProjectFile = Path.Combine (ProjectFolder, "urhosharp.json");
 			// A failed save is only logged; the in-memory options stay in use either way.
 			try {
-				var str = JsonConvert.SerializeObject (Options);
-				str.WriteAllText (urhoProjectFile);
+				var json = JsonConvert.SerializeObject (Options);
+				json.WriteAllText (urhoProjectFile);
 			} catch (Exception exc) {
 				System.Diagnostics.Trace.WriteLine (exc);
 				Console.Error.WriteLine (exc);
@@ -108,8 +108,8 @@ namespace UrhoSharpEditor.Model
 		    if (!File.Exists (urhoProjectFile)) return null;
 
 		    try {
-		        var str = File.ReadAllText (urhoProjectFile, Encoding.UTF8);
-		        return JsonConvert.DeserializeObject<ProjectOptions> (str);
+		        var json = File.ReadAllText (urhoProjectFile, Encoding.UTF8);
+		        return JsonConvert.DeserializeObject<ProjectOptions> (json);
 		    } catch (Exception exc) {
 		        System.Diagnostics.Trace.WriteLine (exc);
 		        Console.Error.WriteLine (exc);
