@@ -88,51 +88,51 @@ namespace UrhoSharpEditor.View.Layout
             {
                 if (element is LayoutPanel panel)
                 {
-                    var a = new SerializedLayoutPanel();
-                    a.Serialize(panel);
-                    Elements.Add(a);
+                    var serialized = new SerializedLayoutPanel();
+                    serialized.Serialize(panel);
+                    Elements.Add(serialized);
                 }
                 else if (element is LayoutAnchorSide las)
                 {
-                    var a = new SerializedLayoutAnchorSide();
-                    a.Serialize(las);
-                    Elements.Add(a);
+                    var serialized = new SerializedLayoutAnchorSide();
+                    serialized.Serialize(las);
+                    Elements.Add(serialized);
                 }
                 else if (element is LayoutAnchorGroup lag)
                 {
-                    var a = new SerializedLayoutAnchorGroup();
-                    a.Serialize(lag);
-                    Elements.Add(a);
+                    var serialized = new SerializedLayoutAnchorGroup();
+                    serialized.Serialize(lag);
+                    Elements.Add(serialized);
                 }
                 else if (element is LayoutDocumentFloatingWindow ldfw)
                 {
-                    var a = new SerializedLayoutDocumentFloatingWindow();
-                    a.Serialize(ldfw);
-                    Elements.Add(a);
+                    var serialized = new SerializedLayoutDocumentFloatingWindow();
+                    serialized.Serialize(ldfw);
+                    Elements.Add(serialized);
                 }
                 else if (element is LayoutDocumentPane ldp)
                 {
-                    var a = new SerializedLayoutDocumentPane();
-                    a.Serialize(ldp);
-                    Elements.Add(a);
+                    var serialized = new SerializedLayoutDocumentPane();
+                    serialized.Serialize(ldp);
+                    Elements.Add(serialized);
                 }
                 else if (element is LayoutAnchorablePane lap)
                 {
-                    var a = new SerializedLayoutAnchorablePane();
-                    a.Serialize(lap);
-                    Elements.Add(a);
+                    var serialized = new SerializedLayoutAnchorablePane();
+                    serialized.Serialize(lap);
+                    Elements.Add(serialized);
                 }
                 else if (element is LayoutDocument ld)
                 {
-                    var a = new SerializedDocument();
-                    a.Serialize(ld);
-                    Elements.Add(a);
+                    var serialized = new SerializedDocument();
+                    serialized.Serialize(ld);
+                    Elements.Add(serialized);
                 }
                 else if (element is LayoutAnchorable la)
                 {
-                    var a = new SerializedLayoutAnchorable();
-                    a.Serialize(la);
-                    Elements.Add(a);
+                    var serialized = new SerializedLayoutAnchorable();
+                    serialized.Serialize(la);
+                    Elements.Add(serialized);
                 }
             }
         }
